@@ -143,13 +143,13 @@ public class LoadConfigBase
     }
 
     /// <summary>
-    /// Subclasses may override this to see the status before the caller's action runs.
+    /// Passes the status on to the caller's action; subclasses may override this to see it first.
     /// </summary>
     protected virtual void DownloadFileCallBack(Action<LoadingConfigStatus> action, LoadingConfigStatus status)
     {
         if (action != null)
         {
-            action(LoadingConfigStatus.Success);
+            action(status);
         }
     }
 

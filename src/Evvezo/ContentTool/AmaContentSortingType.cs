@@ -1,0 +1,10 @@
+namespace Evvezo.ContentTool
+{
+    /// <summary>
+    /// Order of the songs AmaContentTool returns. TIME puts the newest lastUpdated first.
+    /// </summary>
+    public enum AmaContentSortingType
+    {
+        TIME
+    }
+}

@@ -1,0 +1,10 @@
+namespace Evvezo.Utils
+{
+    /// <summary>
+    /// What a rewarded video pays out.
+    /// </summary>
+    public enum RewardType
+    {
+        Ruby
+    }
+}

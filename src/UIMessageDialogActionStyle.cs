@@ -1,0 +1,9 @@
+/// <summary>
+/// Button layout of UIMessageDialog.
+/// </summary>
+public enum UIMessageDialogActionStyle
+{
+    Ok,
+    Ok_Cancel,
+    Yes_No
+}

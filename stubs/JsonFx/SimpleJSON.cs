@@ -1,0 +1,2 @@
+// Stand-in for SimpleJSON: FacebookModel.cs imports the namespace but uses nothing from it.
+namespace SimpleJSON { }
