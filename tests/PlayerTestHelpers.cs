@@ -20,9 +20,10 @@ public class KnifeGame
     public Transform dynamic;
 
     /// <summary>
-    /// A fresh world (or the given saved-data folder, as a new run of the app) up to MainGame's menu.
+    /// A fresh world (or the given saved-data folder, as a new run of the app) up to MainGame's menu; with a
+    /// version link the start-up downloads the config (online).
     /// </summary>
-    public static KnifeGame Start(string dataFolder = null)
+    public static KnifeGame Start(string dataFolder = null, string versionLink = null)
     {
         if (dataFolder == null)
         {
@@ -33,7 +34,7 @@ public class KnifeGame
             EngineHost.Reset(dataFolder);
         }
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        KnifeScenes.Register();
+        KnifeScenes.Register(versionLink);
         SceneManager.LoadScene("Splash");
         KnifeGame game = new KnifeGame();
         Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(KHUIController)) != null, 10f));

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// The config server for a test: a copy of stubs/server (Folder, which the test may edit) served on a free
+/// loopback port, recording the file names asked for in order. While it runs, STUB_URL_MAP points the address
+/// the data names (http://127.0.0.1:8765) at it, and frames are paced to real time so the downloads' timeouts
+/// are real seconds.
+/// </summary>
+public sealed class ConfigServer : IDisposable
+{
+    public const string VersionLink = "http://127.0.0.1:8765/config/version.json";
+
+    public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    readonly HttpListener listener = new HttpListener();
+    readonly List<string> requests = new List<string>();
+    readonly string previousMap = Environment.GetEnvironmentVariable("STUB_URL_MAP");
+
+    public ConfigServer()
+    {
+        string source = Path.Combine(Application.dataPath, "..", "stubs", "server", "config");
+        Directory.CreateDirectory(Path.Combine(Folder, "config"));
+        foreach (string file in Directory.GetFiles(source))
+        {
+            File.Copy(file, Path.Combine(Folder, "config", Path.GetFileName(file)));
+        }
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        Environment.SetEnvironmentVariable("STUB_URL_MAP", "http://127.0.0.1:8765=http://127.0.0.1:" + port);
+        EngineHost.RealTime = true;
+        new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    /// <summary>
+    /// The served copy of a config file, e.g. "version.json".
+    /// </summary>
+    public string PathOf(string file)
+    {
+        return Path.Combine(Folder, "config", file);
+    }
+
+    /// <summary>
+    /// The file names asked for since the last call, in order.
+    /// </summary>
+    public string[] Take()
+    {
+        lock (requests)
+        {
+            string[] taken = requests.ToArray();
+            requests.Clear();
+            return taken;
+        }
+    }
+
+    void Serve()
+    {
+        while (true)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = listener.GetContext();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            string file = Path.GetFileName(context.Request.Url.AbsolutePath);
+            lock (requests)
+            {
+                requests.Add(file);
+            }
+            string path = PathOf(file);
+            byte[] body = File.Exists(path) ? File.ReadAllBytes(path) : null;
+            context.Response.StatusCode = body != null ? 200 : 404;
+            if (body != null)
+            {
+                context.Response.OutputStream.Write(body, 0, body.Length);
+            }
+            context.Response.Close();
+        }
+    }
+
+    public void Dispose()
+    {
+        listener.Close();
+        Environment.SetEnvironmentVariable("STUB_URL_MAP", previousMap);
+        EngineHost.RealTime = false;
+    }
+}
