@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Text;
-using System.Threading;
+using System.Threading.Tasks;
 using Evvezo.Utils;
 using UnityEngine;
 
@@ -15,6 +15,11 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
     /// Song picked in the menu; null sends the gameplay scene back to Splash.
     /// </summary>
     public ConfigSongItem CurrentSongSelection { get; set; }
+
+    /// <summary>
+    /// The last save queued; each save runs after it, so two saves of one file land in order.
+    /// </summary>
+    Task lastSave = Task.CompletedTask;
 
     void Awake()
     {
@@ -54,11 +59,12 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
     /// <summary>
     /// Writes data Base64-encoded (of its UTF-8 bytes) to the full path on a worker thread;
     /// FileUtilities.DecodeData reads it back. The file may not exist yet when this returns.
+    /// Saves run one after another in the order they were asked for.
     /// </summary>
     public void SaveFileInOtherThread(string data, string path)
     {
         byte[] encoded = Encoding.UTF8.GetBytes(Convert.ToBase64String(Encoding.UTF8.GetBytes(data)));
-        ThreadPool.QueueUserWorkItem(delegate
+        lastSave = lastSave.ContinueWith(delegate
         {
             try
             {
