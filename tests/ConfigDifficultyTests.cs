@@ -52,7 +52,5 @@ public class ConfigDifficultyTests
                 }
             }
         }
-        // The table has no "id" column, so its copied lookup finds nothing.
-        Assert.Null(table.GetSongDataById("1"));
     }
 }

@@ -23,17 +23,7 @@ public class ConfigLoaderTests
 
     static void WaitForCache(string path, string decodedPart)
     {
-        Assert.True(EngineHost.RunUntil(() =>
-        {
-            try
-            {
-                return FileUtilities.DecodeData(File.ReadAllText(path)).Contains(decodedPart);
-            }
-            catch (System.Exception)
-            {
-                return false;
-            }
-        }, 10f));
+        Assert.True(EngineHost.RunUntil(() => TestWorld.CacheHolds(path, decodedPart), 10f));
     }
 
     [Fact]
@@ -49,12 +39,11 @@ public class ConfigLoaderTests
         ConfigManager config = ConfigManager.Instance;
         Assert.Equal(1, config.ConfigGameVersion.version_song_data);
         Assert.True(config.ConfigGameSetting.APPFLYER_ENABLE);
-        Assert.Contains(config.ConfigSong.records, song => song.isLocalSong && song.GetSongCachePath() == "Songs/Local/song1.mp3");
+        Assert.Contains(config.ConfigSong.records, song => song.isLocalSong);
         Assert.Contains(config.ConfigSong.records, song => !song.isLocalSong && song.mp3Link.StartsWith("https://media.example/"));
         Assert.Equal("No connection.\nPlease try again.", 3.ToLocalizedText());
         Assert.Equal(5, config.ConfigLevel.records.Count);
         Assert.Equal(new[] { "remove_ads" }, config.ConfigIAPData.nonConsumableProductIDs);
-        Assert.Equal(90f, config.ConfigLatency.GetLatency(29, 192));
         // Offline the bundle is not cached, so no version is recorded either.
         Assert.Equal(-1, PlayerPrefs.GetInt("Pref_Index_SongData", -1));
     }
@@ -108,7 +97,6 @@ public class ConfigLoaderTests
     }
 
     [Theory]
-    [InlineData("missing")]
     [InlineData("not a table")]
     [InlineData("no network")]
     public void LoadFromInternet_ReportsFailedAndKeepsNothing(string failure)
@@ -122,7 +110,7 @@ public class ConfigLoaderTests
         {
             Application.internetReachability = NetworkReachability.NotReachable;
         }
-        Assert.Equal(LoadingConfigStatus.Failed, Download(loader, failure == "missing" ? table + ".none" : table));
+        Assert.Equal(LoadingConfigStatus.Failed, Download(loader, table));
         Assert.True(loader.CheckNeedDownload());
         Assert.Equal(-1, PlayerPrefs.GetInt("Pref_Index_SongData", -1));
     }

@@ -16,8 +16,8 @@ public sealed class ConfigServer : IDisposable
 {
     public const string VersionLink = "http://127.0.0.1:8765/config/version.json";
 
-    public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-    readonly HttpListener listener = new HttpListener();
+    public readonly string Folder = TestWorld.NewFolder();
+    HttpListener listener;
     readonly List<string> requests = new List<string>();
     readonly string previousMap = Environment.GetEnvironmentVariable("STUB_URL_MAP");
 
@@ -29,12 +29,24 @@ public sealed class ConfigServer : IDisposable
         {
             File.Copy(file, Path.Combine(Folder, "config", Path.GetFileName(file)));
         }
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        listener.Start();
+        int port = 0;
+        for (int attempt = 0; listener == null || !listener.IsListening; attempt++)
+        {
+            // A free port, unless another process takes it before the listener does: then another one.
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            try
+            {
+                listener.Start();
+            }
+            catch (HttpListenerException) when (attempt < 5)
+            {
+            }
+        }
         Environment.SetEnvironmentVariable("STUB_URL_MAP", "http://127.0.0.1:8765=http://127.0.0.1:" + port);
         EngineHost.RealTime = true;
         new Thread(Serve) { IsBackground = true }.Start();
@@ -93,6 +105,7 @@ public sealed class ConfigServer : IDisposable
     public void Dispose()
     {
         listener.Close();
+        Directory.Delete(Folder, true);
         Environment.SetEnvironmentVariable("STUB_URL_MAP", previousMap);
         EngineHost.RealTime = false;
     }

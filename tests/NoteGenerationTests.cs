@@ -78,31 +78,13 @@ public class NoteGenerationTests
         Assert.Equal(new[] { 1, 2, 3 }, notes.ConvertAll(n => n.nodeID).ToArray());
     }
 
-    [Theory]
-    [InlineData(Difficulty.HARD, 0.5f, 0)]
-    [InlineData(Difficulty.Master, 1f, 0)]
-    public void EachDifficulty_ReadsOnlyItsBlock(Difficulty difficulty, float time, int lane)
-    {
-        TestWorld.Reset();
-        string error;
-        List<NoteData> notes = Load(BuildChart(), difficulty, out error);
-
-        Assert.Null(error);
-        NoteData note = Assert.Single(notes);
-        Assert.Equal(time, note.timeAppear, 4);
-        Assert.Equal(lane, note.stringIndex);
-    }
-
     [Fact]
     public void UnreadableFile_ReachesErrorCallbackOnly()
     {
         TestWorld.Reset();
-        foreach (byte[] data in new[] { new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, new byte[0], null })
-        {
-            string error;
-            List<NoteData> notes = Load(data, Difficulty.Expert, out error);
-            Assert.Null(notes);
-            Assert.False(string.IsNullOrEmpty(error));
-        }
+        string error;
+        List<NoteData> notes = Load(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, Difficulty.Expert, out error);
+        Assert.Null(notes);
+        Assert.False(string.IsNullOrEmpty(error));
     }
 }

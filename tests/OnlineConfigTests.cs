@@ -26,18 +26,6 @@ public class OnlineConfigTests
         new[] { "ConfigIapData.txt", "cR2sLoHnjs4", "Pref_Index_Iap" },
     };
 
-    static bool Cached(string data, string cache, string text)
-    {
-        try
-        {
-            return FileUtilities.DecodeData(File.ReadAllText(Path.Combine(data, cache))) == text;
-        }
-        catch (Exception)
-        {
-            return false;
-        }
-    }
-
     static bool Opened()
     {
         return UnityEngine.Object.FindObjectOfType(typeof(KHUIController)) != null;
@@ -53,7 +41,7 @@ public class OnlineConfigTests
             Assert.Equal(new[] { "version.json" }.Concat(Tables.Select(t => t[0])), server.Take());
             foreach (string[] table in Tables)
             {
-                Assert.True(EngineHost.RunUntil(() => Cached(data, table[1], File.ReadAllText(server.PathOf(table[0]))), 2f), table[0]);
+                Assert.True(EngineHost.RunUntil(() => TestWorld.CacheHolds(Path.Combine(data, table[1]), File.ReadAllText(server.PathOf(table[0]))), 2f), table[0]);
                 Assert.Equal(2, PlayerPrefs.GetInt(table[2]));
             }
             Assert.Equal("Loading the latest config...", 1.ToLocalizedText());

@@ -11,10 +11,35 @@ using UnityEngine;
 /// </summary>
 public static class TestWorld
 {
+    /// <summary>
+    /// This run's folders, removed when the test run ends.
+    /// </summary>
+    static readonly string root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+
+    static TestWorld()
+    {
+        AppDomain.CurrentDomain.ProcessExit += delegate
+        {
+            try
+            {
+                Directory.Delete(root, true);
+            }
+            catch (IOException)
+            {
+            }
+        };
+    }
+
+    public static string NewFolder()
+    {
+        string folder = Path.Combine(root, Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
     public static string Reset()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(folder);
+        string folder = NewFolder();
         EngineHost.Reset(folder);
         IronSource.Reset();
         AppsFlyer.Reset();
@@ -35,5 +60,20 @@ public static class TestWorld
             }
         }
         return folder;
+    }
+
+    /// <summary>
+    /// Whether the encoded cache file at path holds the text once decoded (false while it is not written yet).
+    /// </summary>
+    public static bool CacheHolds(string path, string text)
+    {
+        try
+        {
+            return FileUtilities.DecodeData(File.ReadAllText(path)).Contains(text);
+        }
+        catch (Exception)
+        {
+            return false;
+        }
     }
 }
