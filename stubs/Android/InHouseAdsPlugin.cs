@@ -1,5 +1,4 @@
 // Stand-in for the project's Java plug-in com.evvezo.inhouseads2.InHouseAdsPlugin: keeps what it is told, plays ads by answering on later frames.
-using System.Collections;
 using System.Collections.Generic;
 using com.unity3d.player;
 using Evvezo.CrossPromotion;
@@ -14,13 +13,8 @@ namespace com.evvezo.inhouseads2
     public class InHouseAdsPlugin
     {
         public static readonly List<string> Calls = new List<string>();
-        public static string BundleId, AppName, Version, ActiveConfig, AdsId, AndroidLink;
 
-        public static void Reset()
-        {
-            Calls.Clear();
-            BundleId = AppName = Version = ActiveConfig = AdsId = AndroidLink = null;
-        }
+        public static void Reset() { Calls.Clear(); }
 
         private static void Record(string call)
         {
@@ -28,12 +22,12 @@ namespace com.evvezo.inhouseads2
             Debug.Log("[InHouseAds] " + call);
         }
 
-        public static void SetCurrentBundleId(string bundleId) { BundleId = bundleId; Record("SetCurrentBundleId " + bundleId); }
-        public static void SetCurrentAppName(string appName) { AppName = appName; Record("SetCurrentAppName " + appName); }
-        public static void SetCurrentVersion(string version) { Version = version; Record("SetCurrentVersion " + version); }
-        public static int ActiveUnity(string config) { ActiveConfig = config; Record("ActiveUnity " + config); return 1; }
-        public static void SetAdsId(string adsId) { AdsId = adsId; Record("SetAdsId " + adsId); }
-        public static void InitialAds(string androidLink) { AndroidLink = androidLink; Record("InitialAds " + androidLink); }
+        public static void SetCurrentBundleId(string bundleId) { Record("SetCurrentBundleId " + bundleId); }
+        public static void SetCurrentAppName(string appName) { Record("SetCurrentAppName " + appName); }
+        public static void SetCurrentVersion(string version) { Record("SetCurrentVersion " + version); }
+        public static int ActiveUnity(string config) { Record("ActiveUnity " + config); return 1; }
+        public static void SetAdsId(string adsId) { Record("SetAdsId " + adsId); }
+        public static void InitialAds(string androidLink) { Record("InitialAds " + androidLink); }
         public static void ShowIntertitialAds() { Record("ShowIntertitialAds"); Answer("fullads_end", "fullads_close"); }
         public static void ShowRewardAds() { Record("ShowRewardAds"); Answer("videoads_end", "videoads_close"); }
 
@@ -45,16 +39,17 @@ namespace com.evvezo.inhouseads2
                 Debug.LogWarning("[InHouseAds] no object holds InHouseCrossPromotionHelper: the ad's events go nowhere");
                 return;
             }
-            helper.StartCoroutine(Send(helper.gameObject.name, events));
+            Send(helper.gameObject.name, events);
         }
 
-        private static IEnumerator Send(string objectName, string[] events)
+        /// <summary>Sends the first event on the next frame, the rest one a frame after it.</summary>
+        private static void Send(string objectName, string[] events)
         {
-            foreach (string e in events)
+            EngineHost.Later(() =>
             {
-                yield return null;
-                UnityPlayer.UnitySendMessage(objectName, "LogEvent", e);
-            }
+                UnityPlayer.UnitySendMessage(objectName, "LogEvent", events[0]);
+                if (events.Length > 1) Send(objectName, events[1..]);
+            });
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Firebase Unity SDK (Firebase.RemoteConfig.FirebaseRemoteConfig): defaults, a fetch that answers on a later frame, bool values.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,7 +32,7 @@ namespace Firebase.RemoteConfig
         public static void FetchAsync(Action done)
         {
             Debug.Log("[Firebase] RemoteConfig FetchAsync");
-            FetchRunner.Run(() =>
+            EngineHost.Later(() =>
             {
                 fetched = true;
                 done?.Invoke();
@@ -46,30 +45,6 @@ namespace Firebase.RemoteConfig
             if (!(fetched && Values.TryGetValue(key, out value)) && !defaults.TryGetValue(key, out value)) return false;
             bool b;
             return value is bool v ? v : value != null && bool.TryParse(value.ToString(), out b) && b;
-        }
-
-        /// <summary>Hidden object, kept across scenes, that answers fetches on a later frame.</summary>
-        private class FetchRunner : MonoBehaviour
-        {
-            private static FetchRunner runner;
-
-            internal static void Run(Action action)
-            {
-                if (runner == null)
-                {
-                    GameObject go = new GameObject();
-                    go.name = "[FirebaseRemoteConfig]";
-                    DontDestroyOnLoad(go);
-                    runner = go.AddComponent<FetchRunner>();
-                }
-                runner.StartCoroutine(Next(action));
-            }
-
-            private static IEnumerator Next(Action action)
-            {
-                yield return null;
-                action();
-            }
         }
     }
 }

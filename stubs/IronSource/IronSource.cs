@@ -22,7 +22,7 @@ public class IronSource
 
     public static string unityVersion() { return "stand-in"; }
 
-    /// <summary>Forgets everything (calls, NoFill, readiness, pending answers and every event handler).</summary>
+    /// <summary>Forgets calls, NoFill, readiness and every event handler (EngineHost.Reset drops pending answers).</summary>
     public static void Reset()
     {
         Calls.Clear();

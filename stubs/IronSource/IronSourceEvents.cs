@@ -1,12 +1,8 @@
 // Stand-in for the ironSource mediation SDK (IronSourceEvents): the static ad events, raised by the stand-in agent on later frames.
 using System;
-using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// The SDK's event hub. A hidden object holding this behaviour (created on first need, kept across scenes)
-/// runs the agent's answers one step a frame.
-/// </summary>
+/// <summary>The SDK's event hub; the agent's answers run one step a frame through EngineHost.Later.</summary>
 public class IronSourceEvents : MonoBehaviour
 {
     public static event Action onInterstitialAdReadyEvent;
@@ -25,35 +21,18 @@ public class IronSourceEvents : MonoBehaviour
     public static event Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
     public static event Action<IronSourceError> onRewardedVideoAdShowFailedEvent;
 
-    private static IronSourceEvents runner;
-    private static int generation;
-
-    /// <summary>Runs the steps on the following frames, one a frame.</summary>
+    /// <summary>Runs the steps on the following frames, one a frame (EngineHost.Reset drops pending ones).</summary>
     internal static void Later(params Action[] steps)
     {
-        if (runner == null)
+        EngineHost.Later(() =>
         {
-            GameObject go = new GameObject();
-            go.name = "[IronSourceEvents]";
-            DontDestroyOnLoad(go);
-            runner = go.AddComponent<IronSourceEvents>();
-        }
-        runner.StartCoroutine(Run(generation, steps));
-    }
-
-    private static IEnumerator Run(int gen, Action[] steps)
-    {
-        foreach (Action step in steps)
-        {
-            yield return null;
-            if (gen != generation) yield break;
-            step();
-        }
+            steps[0]();
+            if (steps.Length > 1) Later(steps[1..]);
+        });
     }
 
     internal static void Clear()
     {
-        generation++;
         onInterstitialAdReadyEvent = null;
         onInterstitialAdLoadFailedEvent = null;
         onInterstitialAdShowSucceededEvent = null;

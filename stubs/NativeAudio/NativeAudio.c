@@ -1,8 +1,8 @@
 /* Stand-in for the native audio plug-in NativeAudio (libNativeAudio.so): a clock, not a mixer.
  * The music's length comes from its file (WAV header, or an MP3's first frame bitrate over the data size);
  * the position runs with a monotonic wall clock times the pitch while playing, capped at the length.
- * Pads and volumes are kept; a recording writes a WAV of silence as long as it lasted.
- * Every UnityPlayerActivity_* function AmaNativeAudio.cs declares is exported with a matching C ABI
+ * Pads and the volume are kept; a recording writes a WAV of silence as long as it lasted.
+ * Every UnityPlayerActivity_* function the scripts call is exported with a matching C ABI
  * (C# bool marshals as a 4-byte int, string as char*, long as int64_t). Times are in milliseconds. */
 #include <stdint.h>
 #include <stdio.h>
@@ -17,8 +17,8 @@ static double clip_ms;         /* length of the music */
 static double position_ms;     /* position when the clock was last folded */
 static double resumed_at;      /* wall clock (ms) of the last fold while playing */
 static int playing;
-static float volume = 1.0f, pitch = 1.0f, pad_volume = 1.0f;
-static int sample_rate = 44100, buffer_size = 512, change_pitch, background, crossfader, fx, fx_value;
+static float volume = 1.0f, pitch = 1.0f;
+static int sample_rate = 44100, buffer_size = 512, change_pitch, background;
 static char pad_path[PADS][1024];
 static int pad_plays[PADS];
 static char record_temp[1024], record_desc[1024];
@@ -144,10 +144,6 @@ API void UnityPlayerActivity_onSetChangePitch(int onNoChange) { change_pitch = o
 API void UnityPlayerActivity_onChangePitch(float p) { fold(); pitch = p; }
 API void UnityPlayerActivity_onChangeVolume(float v) { volume = v; }
 API void UnityPlayerActivity_onChangeVolumeAndPitch(float v, float p) { fold(); volume = v; pitch = p; }
-API void UnityPlayerActivity_onChangePadVolume(float v) { pad_volume = v; }
-
-/* Seconds, unlike onSeekTo; keeps the play state. */
-API void UnityPlayerActivity_onSeek(float seek) { fold(); set_position(seek * 1000.0); }
 
 API void UnityPlayerActivity_onSeekTo(int64_t location)
 {
@@ -176,10 +172,6 @@ API void UnityPlayerActivity_onReleaseData(void)
     memset(pad_plays, 0, sizeof pad_plays);
 }
 
-API void UnityPlayerActivity_onCrossfader(int value) { crossfader = value; }
-API void UnityPlayerActivity_onFxSelect(int value) { fx = value; }
-API void UnityPlayerActivity_onFxOff(void) { fx = -1; }
-API void UnityPlayerActivity_onFxValue(int value) { fx_value = value; }
 API void UnityPlayerActivity_onSetBackground(int isBackground) { background = isBackground; }
 
 API void UnityPlayerActivity_onInitRecord(const char *pathTemp, const char *pathDesc)

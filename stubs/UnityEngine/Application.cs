@@ -38,17 +38,17 @@ namespace UnityEngine
 
         public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
-        /// <summary>Host setting; by default a folder under the system temp folder. Created when read.</summary>
+        /// <summary>Host setting; by default a fresh folder under the system temp folder. Created when read.</summary>
         public static string persistentDataPath
         {
-            get { return Existing(persistent ??= Path.Combine(Path.GetTempPath(), "unity-standin", identifier, "files")); }
+            get { return Existing(persistent ??= Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"))); }
             set { persistent = value; }
         }
 
-        /// <summary>Host setting; by default a folder under the system temp folder. Created when read.</summary>
+        /// <summary>Host setting; by default persistentDataPath/cache. Created when read.</summary>
         public static string temporaryCachePath
         {
-            get { return Existing(cache ??= Path.Combine(Path.GetTempPath(), "unity-standin", identifier, "cache")); }
+            get { return Existing(cache ??= Path.Combine(persistentDataPath, "cache")); }
             set { cache = value; }
         }
 
@@ -71,11 +71,11 @@ namespace UnityEngine
 
         private static readonly string AdvertisingId = Guid.NewGuid().ToString();
 
-        /// <summary>EngineHost.Reset: new data folders (a fresh temp folder when null), network back on.</summary>
+        /// <summary>EngineHost.Reset: new data folders (the default ones when null), network back on.</summary>
         internal static void ResetHost(string persistentPath)
         {
-            persistent = persistentPath ?? Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"));
-            cache = Path.Combine(persistent, "cache");
+            persistent = persistentPath;
+            cache = null;
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 

@@ -114,7 +114,5 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-
-        public float progress { get { return isDone ? 1f : 0.9f; } }
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
         private static readonly List<AsyncOperation> loadOperations = new List<AsyncOperation>();
         private static readonly ConcurrentDictionary<(Type, string, bool), MethodInfo> methods = new ConcurrentDictionary<(Type, string, bool), MethodInfo>();
         private static string pendingScene;
-        private static bool pendingAdditive;
 
         /// <summary>
         /// The frame loop may itself hold a pool thread (a test runner's), and the stand-ins' workers (WWW,
@@ -550,14 +549,13 @@ namespace UnityEngine
 
         // ---- scenes ----
 
-        internal static AsyncOperation LoadScene(string name, bool additive)
+        internal static AsyncOperation LoadScene(string name)
         {
             if (name == null || !scenes.ContainsKey(name))
             {
                 throw new ArgumentException("Scene '" + name + "' is not registered");
             }
             pendingScene = name;
-            pendingAdditive = additive;
             AsyncOperation op = new AsyncOperation();
             loadOperations.Add(op);
             return op;
@@ -575,14 +573,11 @@ namespace UnityEngine
             }
             string name = pendingScene;
             pendingScene = null;
-            if (!pendingAdditive)
+            foreach (GameObject go in objects.ToArray())
             {
-                foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && go.transform.parent is null && !go.keepOnLoad)
                 {
-                    if (!go.destroyed && go.transform.parent is null && !go.keepOnLoad)
-                    {
-                        DestroyNow(go);
-                    }
+                    DestroyNow(go);
                 }
             }
             suspended++;

@@ -5,12 +5,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
     public sealed class GameObject : Object
     {
         /// <summary>The Transform first, then the others in the order they were added.</summary>
@@ -91,21 +85,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// <summary>This object's or an active descendant's first T, depth first.</summary>
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return default(T);
-            }
-            T found = GetComponent<T>();
-            for (int i = 0; found == null && i < transform.childCount; i++)
-            {
-                found = transform.GetChild(i).gameObject.GetComponentInChildren<T>(includeInactive);
-            }
-            return found;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -145,7 +124,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the method of that name (no argument, or value) on every behaviour of the active object.</summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             bool received = false;
             if (activeInHierarchy)
@@ -160,7 +139,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }

@@ -1,10 +1,8 @@
-// Stand-in for the Unity engine (UnityEngine.ParticleSystem): counts its plays, shows nothing.
+// Stand-in for the Unity engine (UnityEngine.ParticleSystem): shows nothing.
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        public int playCount { get; private set; }
-
-        public void Play() { playCount++; }
+        public void Play() { }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         private const int MaxSteps = 32;
 
         private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
-        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Frame hook, called by the frame loop after Update and the coroutines.</summary>
         internal static void Simulate(float dt)
@@ -158,19 +157,19 @@ namespace UnityEngine
                 }
                 if (a.isTrigger || b.isTrigger)
                 {
-                    Send(a, "OnTriggerEnter2D", typeof(Collider2D), b);
-                    Send(b, "OnTriggerEnter2D", typeof(Collider2D), a);
+                    Send(a, "OnTriggerEnter2D", b);
+                    Send(b, "OnTriggerEnter2D", a);
                 }
                 else
                 {
-                    Send(a, "OnCollisionEnter2D", typeof(Collision2D), new Collision2D(b));
-                    Send(b, "OnCollisionEnter2D", typeof(Collision2D), new Collision2D(a));
+                    Send(a, "OnCollisionEnter2D", new Collision2D(b));
+                    Send(b, "OnCollisionEnter2D", new Collision2D(a));
                 }
             }
         }
 
-        /// <summary>Calls the message (any visibility) on the active, enabled behaviours of the collider's object.</summary>
-        private static void Send(Collider2D target, string message, Type argType, object arg)
+        /// <summary>Calls the message (any visibility; no argument or arg) on the active, enabled behaviours of the collider's object.</summary>
+        private static void Send(Collider2D target, string message, object arg)
         {
             if (target == null)
             {
@@ -178,39 +177,13 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour behaviour in target.gameObject.GetComponents<MonoBehaviour>())
             {
-                if (behaviour == null || !behaviour.enabled || !behaviour.gameObject.activeInHierarchy)
+                MethodInfo method = behaviour != null && behaviour.enabled && behaviour.gameObject.activeInHierarchy
+                    ? EngineHost.FindMethod(behaviour.GetType(), message, true) : null;
+                if (method != null)
                 {
-                    continue;
-                }
-                MethodInfo method = FindMethod(behaviour.GetType(), message, argType);
-                if (method == null)
-                {
-                    continue;
-                }
-                try
-                {
-                    method.Invoke(behaviour, new[] { arg });
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogError(e.InnerException);
+                    EngineHost.Invoke(behaviour, method, method.GetParameters().Length == 1 ? new[] { arg } : null);
                 }
             }
-        }
-
-        private static MethodInfo FindMethod(Type type, string name, Type argType)
-        {
-            if (methods.TryGetValue((type, name), out MethodInfo found))
-            {
-                return found;
-            }
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = type; t != null && found == null; t = t.BaseType)
-            {
-                found = t.GetMethod(name, flags, null, new[] { argType }, null);
-            }
-            methods[(type, name)] = found;
-            return found;
         }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force = 0,
         Impulse = 1
     }
 
@@ -32,19 +31,10 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public float gravityScale { get; set; } = 1f;
-        public float mass { get; set; } = 1f;
 
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            float scale = (mode == ForceMode2D.Impulse ? 1f : Time.deltaTime) / mass;
-            velocity = new Vector2(velocity.x + force.x * scale, velocity.y + force.y * scale);
-        }
+        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += force; }
 
-        /// <summary>The torque is taken in radians per second (times mass) and kept in degrees.</summary>
-        public void AddTorque(float torque, ForceMode2D mode)
-        {
-            float scale = (mode == ForceMode2D.Impulse ? 1f : Time.deltaTime) / mass;
-            angularVelocity += torque * scale * 57.29578f;
-        }
+        /// <summary>The torque is taken in radians per second and kept in degrees.</summary>
+        public void AddTorque(float torque, ForceMode2D mode) { angularVelocity += torque * 57.29578f; }
     }
 }

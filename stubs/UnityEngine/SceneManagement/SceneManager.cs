@@ -3,20 +3,16 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     /// <summary>A load takes effect at the end of the frame (EngineHost.RegisterScene gives the builders).</summary>
     public class SceneManager
     {
-        public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName, false); }
+        public static void LoadScene(string sceneName) { EngineHost.LoadScene(sceneName); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.LoadScene(sceneName, false); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.LoadScene(sceneName); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            return EngineHost.LoadScene(sceneName, mode == LoadSceneMode.Additive);
-        }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return EngineHost.LoadScene(sceneName); }
     }
 }
