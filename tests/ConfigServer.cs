@@ -7,10 +7,10 @@ using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// The config server for a test: a copy of stubs/server (Folder, which the test may edit) served on a free
-/// loopback port, recording the file names asked for in order. While it runs, STUB_URL_MAP points the address
-/// the data names (http://127.0.0.1:8765) at it, and frames are paced to real time so the downloads' timeouts
-/// are real seconds.
+/// A stand-in server for a test: a copy of one folder of stubs/server (under Folder, which the test may edit)
+/// served on a free loopback port, recording the file names asked for in order. While it runs, STUB_URL_MAP
+/// points the addresses given (by default the config's http://127.0.0.1:8765) at it, and frames are paced to
+/// real time so the downloads' timeouts are real seconds.
 /// </summary>
 public sealed class ConfigServer : IDisposable
 {
@@ -21,13 +21,16 @@ public sealed class ConfigServer : IDisposable
     readonly List<string> requests = new List<string>();
     readonly string previousMap = Environment.GetEnvironmentVariable("STUB_URL_MAP");
 
-    public ConfigServer()
+    readonly string served;
+
+    public ConfigServer(string served = "config", params string[] addresses)
     {
-        string source = Path.Combine(Application.dataPath, "..", "stubs", "server", "config");
-        Directory.CreateDirectory(Path.Combine(Folder, "config"));
+        this.served = served;
+        string source = Path.Combine(Application.dataPath, "..", "stubs", "server", served);
+        Directory.CreateDirectory(Path.Combine(Folder, served));
         foreach (string file in Directory.GetFiles(source))
         {
-            File.Copy(file, Path.Combine(Folder, "config", Path.GetFileName(file)));
+            File.Copy(file, Path.Combine(Folder, served, Path.GetFileName(file)));
         }
         int port = 0;
         for (int attempt = 0; listener == null || !listener.IsListening; attempt++)
@@ -47,17 +50,21 @@ public sealed class ConfigServer : IDisposable
             {
             }
         }
-        Environment.SetEnvironmentVariable("STUB_URL_MAP", "http://127.0.0.1:8765=http://127.0.0.1:" + port);
+        if (addresses.Length == 0)
+        {
+            addresses = new[] { "http://127.0.0.1:8765" };
+        }
+        Environment.SetEnvironmentVariable("STUB_URL_MAP", string.Join(";", Array.ConvertAll(addresses, a => a + "=http://127.0.0.1:" + port)));
         EngineHost.RealTime = true;
         new Thread(Serve) { IsBackground = true }.Start();
     }
 
     /// <summary>
-    /// The served copy of a config file, e.g. "version.json".
+    /// The served copy of a file of the folder, e.g. "version.json".
     /// </summary>
     public string PathOf(string file)
     {
-        return Path.Combine(Folder, "config", file);
+        return Path.Combine(Folder, served, file);
     }
 
     /// <summary>
