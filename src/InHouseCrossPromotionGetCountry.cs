@@ -26,6 +26,7 @@ public class InHouseCrossPromotionGetCountry : MonoBehaviour
     public void GeographicalCoordinates()
     {
         Debug.Log("[CrossPromotion: ] Location -3 : ");
+        StartCoroutine(getGeographicalCoordinatesCoroutine());
     }
 
     System.Collections.IEnumerator getGeographicalCoordinatesCoroutine()

@@ -1,7 +1,7 @@
 /* Stand-in for the native audio plug-in NativeAudio (libNativeAudio.so): a clock, not a mixer.
  * The music's length comes from its file (WAV header, or an MP3's first frame bitrate over the data size);
  * the position runs with a monotonic wall clock times the pitch while playing, capped at the length.
- * Pads and the volume are kept; a recording writes a WAV of silence as long as it lasted.
+ * Pads and the volume are kept, a pad played prints one line; a recording writes a WAV of silence as long as it lasted.
  * Every UnityPlayerActivity_* function the scripts call is exported with a matching C ABI
  * (C# bool marshals as a 4-byte int, string as char*, long as int64_t). Times are in milliseconds. */
 #include <stdint.h>
@@ -131,7 +131,10 @@ API void UnityPlayerActivity_onLoadPadAudio(const char *filePath, int fileAoffse
 
 API void UnityPlayerActivity_onPlayPad(int index)
 {
-    if (index >= 0 && index < PADS && pad_path[index][0]) pad_plays[index]++;
+    if (index < 0 || index >= PADS || !pad_path[index][0]) return;
+    pad_plays[index]++;
+    printf("[NativeAudio] pad %d plays %s\n", index, pad_path[index]);
+    fflush(stdout);
 }
 
 API void UnityPlayerActivity_onPlayPause(int play)
