@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.UI.Graphic, Image, Text): state only, nothing is drawn.
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : MonoBehaviour
     {
         private Color m_Color = Color.white;
