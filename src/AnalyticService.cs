@@ -50,6 +50,10 @@ public class AnalyticService : SingletonMono<AnalyticService>
 		AdHelper.logEventAction += OnAnalyticLogEvent;
 	}
 
+	private void OnDisable() {
+		AdHelper.logEventAction -= OnAnalyticLogEvent;
+	}
+
 	private void OnAnalyticLogEvent(CustomEvent obj) {
 		LogEvent(obj.eventName, obj.eventParams, ANALYTIC_MODULE.ALL_EXCLUDE_APPSFLYER);
 	}

@@ -23,6 +23,14 @@ public class FirebaseManager : SingletonMono<FirebaseManager>
     public bool isFirebaseAnalyticInitSuccess;
 
     /// <summary>
+    /// Kept across scenes as the SDK is: a new scene's events still find analytics ready.
+    /// </summary>
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    /// <summary>
     /// Runs once; later calls are ignored.
     /// </summary>
     public void Init()

@@ -592,9 +592,9 @@ namespace Evvezo.Utils
             }
             else
             {
-                // Restarts the same enumerator that has already finished;
-                // StopTimeOutIntertitialCoroutine stops it by that reference.
-                StartCoroutine(TimeOutIntertitialCoroutine);
+                // A fresh enumerator for the next wait; StopTimeOutIntertitialCoroutine stops it by
+                // that reference.
+                StartCoroutine(TimeOutIntertitialCoroutine = TimeOutIntertitial());
             }
         }
 
