@@ -109,14 +109,14 @@ public class Commands
         }
         int count = argument == null ? 0 : 1;
         MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .FirstOrDefault(m => m.Name == methodName && (m.GetParameters().Length == count || (count == 0 && m.GetParameters().Length == 1 && m.GetParameters()[0].IsOptional)));
+            .FirstOrDefault(m => m.Name == methodName && (m.GetParameters().Length == count || (count == 0 && m.GetParameters().All(p => p.IsOptional))));
         if (method == null)
         {
             throw new InvalidOperationException(typeName + " has no method " + methodName + " taking " + count + " argument(s)");
         }
         ParameterInfo[] parameters = method.GetParameters();
-        object[] values = parameters.Length == 0 ? new object[0]
-            : new[] { argument == null ? parameters[0].DefaultValue : Convert(argument, parameters[0].ParameterType) };
+        object[] values = argument == null ? parameters.Select(p => p.DefaultValue).ToArray()
+            : new[] { Convert(argument, parameters[0].ParameterType) };
         object result = method.Invoke(component, values);
         if (method.ReturnType != typeof(void))
         {
