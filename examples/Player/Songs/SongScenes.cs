@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using OneP.InfinityScrollView;
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,7 +65,7 @@ public static class SongScenes
         GameObject balls = SceneBuilder.Child(game, "Balls");
         BallRhythmEffectManager manager = balls.AddComponent<BallRhythmEffectManager>();
         Transform[] begin = new Transform[3], end = new Transform[3];
-        var pads = new System.Collections.Generic.List<AmaDemoPadControl>();
+        var pads = new List<AmaDemoPadControl>();
         for (int i = 0; i < 3; i++)
         {
             float x = (i - 1) * 3f;
@@ -91,7 +92,7 @@ public static class SongScenes
         GameObject ball = SceneBuilder.Child(SceneBuilder.Root("Prefabs", false), "Ball");
         BallRhythmEffect effect = ball.AddComponent<BallRhythmEffect>();
         effect.imageSprite = SceneBuilder.Child(ball, "Image").AddComponent<SpriteRenderer>();
-        effect.listSprite = new System.Collections.Generic.List<Sprite> { SceneBuilder.Sprite("red"), SceneBuilder.Sprite("green"), SceneBuilder.Sprite("blue") };
+        effect.listSprite = new List<Sprite> { SceneBuilder.Sprite("red"), SceneBuilder.Sprite("green"), SceneBuilder.Sprite("blue") };
         SceneBuilder.Set(manager, "prefabBallEffect", ball);
 
         GameObject ui = SceneBuilder.Root("UIManager");
