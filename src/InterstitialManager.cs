@@ -103,8 +103,6 @@ public class InterstitialManager : MonoBehaviour
     {
         if (IsAbleToShowInterstitial() && IsValidGameMode())
         {
-            // ShowInterstitial as shown never invokes this callback, so the interstitial count is
-            // not added from here.
             AdHelper.Instance.ShowInterstitial(OnInterstitalSuccess);
             return true;
         }

@@ -164,6 +164,8 @@ public class ServiceTests
     public void InterstitialManagerShowsOnceThreeGamesStartedAndEndedUnlessRemoteConfigSaysNo()
     {
         Commands commands = Open("Ads");
+        // AdHelper's path alone: IronSourceAdsManager would count the shown interstitial too.
+        UnityEngine.Object.Destroy(EngineHost.Find("IronSource"));
         commands.Run("call Global AdHelper.Initialize");
         EngineHost.Run(6f);
         for (int i = 0; i < 3; i++)
@@ -177,6 +179,8 @@ public class ServiceTests
         Assert.Single(IronSource.Calls, "showInterstitial");
 
         EngineHost.Run(2f);
+        // The shown interstitial is counted once it closes.
+        Assert.Equal("1", FirebaseAnalytics.UserProperties["FAd"]);
         FirebaseRemoteConfig.Values["IsInterstitialEnable"] = false;
         FirebaseManager.Instance.Init();
         EngineHost.Run(1f);

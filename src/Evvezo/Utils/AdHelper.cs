@@ -62,6 +62,7 @@ namespace Evvezo.Utils
         private Action onRewardVideoWatched;
         public Action onRewardVideoClose;
         public Action onIntertitialClose;
+        private Action onIntertitialSuccess;
         public Action onRewardVideoEnded;
         #endregion
 
@@ -314,6 +315,7 @@ namespace Evvezo.Utils
             Development.Log("Ads - Show Interstitial from " + interstitialProviders[0].Name());
             LogEvent(EVENT_FULLSCREEN_AD_TRIGGERED, new Dictionary<string, object>());
             iInterstitalProvider = 0;
+            onIntertitialSuccess = successCallback;
             interstitialProviders[0].ShowInterstitial();
 
             // If nothing opens within 10 seconds, TimeOutIntertitial shows again from provider 0,
@@ -341,6 +343,10 @@ namespace Evvezo.Utils
             {
                 string provider = interstitialProviders[iInterstitalProvider].Name();
                 LogFullscreenAdShown(provider);
+                if (onIntertitialSuccess != null)
+                {
+                    onIntertitialSuccess.Invoke();
+                }
                 if (onIntertitialClose != null)
                 {
                     onIntertitialClose.Invoke();
