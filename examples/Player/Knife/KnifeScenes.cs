@@ -36,16 +36,7 @@ public static class KnifeScenes
         global.AddComponent<UserPropertiesTracker>();
         global.AddComponent<InHouseCrossPromotionHelper>();
 
-        GameObject overlay = SceneBuilder.Root("Transition");
-        TransitionController transition = overlay.AddComponent<TransitionController>();
-        transition.transitionAnimator = overlay.AddComponent<Animator>();
-        GameObject background = SceneBuilder.Child(overlay, "Background");
-        transition.bgAnimation = background.AddComponent<BackgroundAnimation>();
-        transition.bgAnimation.listShow = new[] { SceneBuilder.Child(background, "Image") };
-        transition.bgAnimation.listShow[0].AddComponent<Image>();
-        transition.objLoading = SceneBuilder.Child(overlay, "Loading");
-        transition.loadingAnimator = transition.objLoading.AddComponent<Animator>();
-        SceneBuilder.Set(transition, "lblPercent", SceneBuilder.Label(transition.objLoading, "Percent", string.Empty));
+        SceneBuilder.Transition(SceneBuilder.Root("Transition"));
 
         SplashScene splash = SceneBuilder.Root("SplashScene").AddComponent<SplashScene>();
         splash.isUseOnlineConfig = versionLink != null;

@@ -44,26 +44,11 @@ public static partial class SampleScenes
         background.AddComponent<KHUIChangeBGColor>();
         background.AddComponent<AutoScaleBackground>();
 
-        GameObject overlay = SceneBuilder.Child(canvas, "Transition");
-        TransitionController transition = overlay.AddComponent<TransitionController>();
-        transition.transitionAnimator = overlay.AddComponent<Animator>();
-        transition.bgAnimation = SceneBuilder.Child(overlay, "Background").AddComponent<BackgroundAnimation>();
-        transition.bgAnimation.listShow = new[] { SceneBuilder.Child(transition.bgAnimation.gameObject, "Image") };
-        transition.objLoading = SceneBuilder.Child(overlay, "Loading");
-        transition.loadingAnimator = transition.objLoading.AddComponent<Animator>();
-        SceneBuilder.Set(transition, "lblPercent", SceneBuilder.Label(transition.objLoading, "Percent", string.Empty));
+        SceneBuilder.Transition(SceneBuilder.Child(canvas, "Transition"));
 
         GameObject manager = SceneBuilder.Child(canvas, "UIManager");
         manager.AddComponent<UIManager>();
-        GameObject box = SceneBuilder.Child(manager, "MessageDialog");
-        UIMessageDialog dialog = box.AddComponent<UIMessageDialog>();
-        dialog.lblMessageTitle = SceneBuilder.Label(box, "Title", string.Empty);
-        dialog.lblMessageBody = SceneBuilder.Label(box, "Body", string.Empty);
-        dialog.btnOK = SceneBuilder.Button(box, "OkButton", UIMessageDialogParameter.STRING_OK, dialog.OnOKClick);
-        dialog.btnCancel = SceneBuilder.Button(box, "CancelButton", UIMessageDialogParameter.STRING_CANCEL, dialog.OnCancelOrCloseClick);
-        dialog.btnOKCenter = SceneBuilder.Button(box, "OkCenterButton", UIMessageDialogParameter.STRING_OK, dialog.OnOKClick);
-        dialog.btnYes = SceneBuilder.Button(box, "YesButton", UIMessageDialogParameter.STRING_YES, dialog.OnYesClick);
-        dialog.btnNo = SceneBuilder.Button(box, "NoButton", UIMessageDialogParameter.STRING_NO, dialog.OnNoClick);
+        SceneBuilder.MessageDialog(manager);
 
         // The game's calls: progress and the overlay through the message bus and the global services, the
         // dialogs through UIManager (the Yes/No answer closes, the Ok/Cancel one keeps the dialog open).

@@ -20,14 +20,14 @@ public static class SongScenes
     static void BuildSplash()
     {
         Console.WriteLine("[Player] scene Splash");
-        Overlay();
+        SceneBuilder.Transition(SceneBuilder.Root("Transition"));
         SceneBuilder.Root("AmaDemoSplash").AddComponent<AmaDemoSplash>();
     }
 
     static void BuildMainMenu()
     {
         Console.WriteLine("[Player] scene MainMenu");
-        Overlay();
+        SceneBuilder.Transition(SceneBuilder.Root("Transition"));
         GameObject menu = SceneBuilder.Root("Menu");
         AmaDemoMenu demoMenu = menu.AddComponent<AmaDemoMenu>();
         GameObject scroll = SceneBuilder.Child(menu, "Scroll");
@@ -47,7 +47,7 @@ public static class SongScenes
     static void BuildMainGame()
     {
         Console.WriteLine("[Player] scene MainGame");
-        Overlay();
+        SceneBuilder.Transition(SceneBuilder.Root("Transition"));
 
         // A 9:16 portrait view 20 high: balls fall from y 8 to the pads at y -6.
         GameObject camera = SceneBuilder.Root("MainCamera");
@@ -108,28 +108,6 @@ public static class SongScenes
         SceneBuilder.Set(dialog, "lblErrorInfo", SceneBuilder.Label(failed, "Error", string.Empty));
         SceneBuilder.Button(failed, "RetryButton", "RETRY", dialog.Retry);
         SceneBuilder.Button(failed, "ExitButton", "EXIT", dialog.Exit);
-
-        GameObject message = SceneBuilder.Child(ui, "MessageDialog");
-        UIMessageDialog box = message.AddComponent<UIMessageDialog>();
-        box.lblMessageTitle = SceneBuilder.Label(message, "Title", string.Empty);
-        box.lblMessageBody = SceneBuilder.Label(message, "Body", string.Empty);
-        box.btnOK = SceneBuilder.Button(message, "OkButton", "OK", box.OnOKClick);
-        box.btnCancel = SceneBuilder.Button(message, "CancelButton", "CANCEL", box.OnCancelOrCloseClick);
-        box.btnOKCenter = SceneBuilder.Button(message, "OkCenterButton", "OK", box.OnOKClick);
-        box.btnYes = SceneBuilder.Button(message, "YesButton", "YES", box.OnYesClick);
-        box.btnNo = SceneBuilder.Button(message, "NoButton", "NO", box.OnNoClick);
-    }
-
-    /// <summary>
-    /// The loading overlay each scene opens under: shown at first, with its percent label.
-    /// </summary>
-    static void Overlay()
-    {
-        GameObject overlay = SceneBuilder.Root("Transition");
-        TransitionController transition = overlay.AddComponent<TransitionController>();
-        transition.transitionAnimator = overlay.AddComponent<Animator>();
-        transition.objLoading = SceneBuilder.Child(overlay, "Loading");
-        transition.loadingAnimator = transition.objLoading.AddComponent<Animator>();
-        SceneBuilder.Set(transition, "lblPercent", SceneBuilder.Label(transition.objLoading, "Percent", string.Empty));
+        SceneBuilder.MessageDialog(ui);
     }
 }
