@@ -94,6 +94,7 @@ public class ServiceTests
     public void KnifeStartCountsSessionsAndTheTotalsCarryOnToTheNextRun()
     {
         string data = TestWorld.Reset();
+        float totalTime = 0;
         foreach (string[] expected in new[] { new[] { "1", "1", "1", "1", "1", "4.99" }, new[] { "2", "2", "2", "2", "2", "9.98" } })
         {
             KnifeGame game = KnifeGame.Start(data);
@@ -101,6 +102,10 @@ public class ServiceTests
                 "call Global UserPropertiesTracker.AddSongStart", "call Global UserPropertiesTracker.AddSongEnd",
                 "call Global UserPropertiesTracker.AddSubscriptionValue 4.99");
             Assert.Equal(expected, new[] { "Session" }.Concat(counters).Select(p => FirebaseAnalytics.UserProperties[p]));
+            // A run that is never paused adds its seconds to TotalTime at the quit.
+            EngineHost.Broadcast("OnApplicationQuit");
+            Assert.True(float.Parse(FirebaseAnalytics.UserProperties["TotalTime"]) > totalTime);
+            totalTime = PlayerPrefs.GetFloat("properties_totaltime_key", 0f);
         }
     }
 

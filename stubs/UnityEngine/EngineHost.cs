@@ -321,6 +321,11 @@ namespace UnityEngine
             {
                 c.awoken = true;
                 Call(c, "Awake");
+                // As Unity, a behaviour hears OnApplicationPause(false) as it starts, just after Awake.
+                if (c is MonoBehaviour && !c.destroyed && FindMethod(c.GetType(), "OnApplicationPause", true) is MethodInfo pause)
+                {
+                    Invoke(c, pause, pause.GetParameters().Length == 1 ? new object[] { false } : null);
+                }
             }
             bool enable = !c.destroyed && go.activeInHierarchy && (!(c is Behaviour b) || b.m_enabled);
             if (enable != c.enabledState)
