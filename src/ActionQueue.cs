@@ -11,6 +11,8 @@ using System;
 public class ActionQueue
 {
     private Queue<Action<Action>> actionQueue;
+    // Raised by Reset, so a done from an action started before it is ignored.
+    private int generation;
 
     public ActionQueue()
     {
@@ -27,26 +29,28 @@ public class ActionQueue
         {
             // The running action stays at the head until it calls done, so Count stays above 0
             // while it runs.
-            actionQueue.Peek().Invoke(() => RunNext());
+            int current = generation;
+            actionQueue.Peek().Invoke(() => RunNext(current));
         }
     }
 
-    private void RunNext()
+    private void RunNext(int current)
     {
-        if (actionQueue.Count > 0)
+        if (actionQueue.Count > 0 && current == generation)
         {
             // Removes the finished action, then starts the next one if there is one.
             actionQueue.Dequeue();
 
             if (actionQueue.Count > 0)
-                actionQueue.Peek().Invoke(() => RunNext());
+                actionQueue.Peek().Invoke(() => RunNext(current));
         }
     }
 
     public void Reset()
     {
-        // An action still running can call done after Reset and would dequeue a newly added action
-        // before it finishes.
+        // An action still running can call done after Reset; the new generation makes that done
+        // a no-op, so it cannot dequeue a newly added action.
+        generation++;
         actionQueue.Clear();
     }
 }

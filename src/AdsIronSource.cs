@@ -209,13 +209,17 @@ public class AdsIronSource : AdsProvider {
 		Development.Log("Ads - IronSource interstitial not loaded, code: " + error.getCode() + ", description : " + error.getDescription());
 		this.nInterstitialAttempts++;
 		// With 3 attempts: the first and second failures reload, the third clears the pending
-		// flags.
+		// flags and, when a show was asked for, reports it failed.
 		if(this.nInterstitialAttempts < AdsIronSource.MAX_INTERSTITIAL_ATTEMPTS) {
 			IronSource.Agent.loadInterstitial();
 		}
 		else {
+			bool showFailed = this.showingInterstitial;
 			this.requestingInterstitial = false;
 			this.showingInterstitial = false;
+			if(showFailed) {
+				OnInterstitialFailed();
+			}
 		}
 	}
 	// Invoked when the interstitial has been shown.

@@ -16,7 +16,7 @@ public class InHouseCrossPromotionGetCountry : MonoBehaviour
         {
             if(instance == null)
             {
-                instance = new InHouseCrossPromotionGetCountry();
+                instance = new GameObject("InHouseCrossPromotionGetCountry").AddComponent<InHouseCrossPromotionGetCountry>();
             }
 
             return instance;

@@ -197,10 +197,10 @@ public class SplashScene : MonoBehaviour
 	{
 		status = SplashLoadingStatus.GameVersion;
 
-		// check link version android
-		string linkVersion = gameVersionAndroidLink;
+		// check link version android, or the iOS one on an iPhone
+		string linkVersion = Application.platform == RuntimePlatform.IPhonePlayer ? gameVersionIOSLink : gameVersionAndroidLink;
 
-		Debug.Log("Use Android Link");
+		Debug.Log("Use " + Application.platform + " Link");
 
 
 		// Each step calls the next one only on DONE; any other result shows the retry screen and

@@ -45,6 +45,7 @@ public class TransitionController : MonoBehaviour {
             MessageBus.Instance.Unsubscribe(MessageBusType.ProgressLoading, OnProcessLoading);
         }
         ShowHideMode -= TransitionShowHide;
+        isRegister = false;
     }
 
     void Start()
@@ -55,8 +56,7 @@ public class TransitionController : MonoBehaviour {
     IEnumerator RegisterRoutine()
     {
         yield return new WaitForSeconds(0.5f);
-        // Only the first enable subscribes, but OnDisable unsubscribes every time, so after a
-        // re-enable progress stops updating.
+        // Subscribes once per enable; OnDisable unsubscribes and clears the flag.
         if (!isRegister)
         {
             isRegister = true;

@@ -158,12 +158,16 @@ public sealed class UIMessageDialog : UIDialog
     public void OnYesClick()
     {
         Development.Log("OnYesClick()");
-        // Disabled before the callback to block repeated taps. It stays disabled if the dialog
+        // Disabled before the callback to block repeated taps, and enabled again if the dialog
         // stays open.
         btnYes.interactable = false;
         if (MessageParameter != null && MessageParameter.ExcuteYes())
         {
             UIManager.HideMessgageDialog();
+        }
+        else
+        {
+            btnYes.interactable = true;
         }
     }
 

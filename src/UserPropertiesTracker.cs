@@ -203,9 +203,9 @@ public class UserPropertiesTracker : MonoBehaviour {
     }
 
     public void AddSubscriptionValue(string value) {
-        // float.Parse uses the current culture and throws FormatException on text it cannot read.
-        // Whether "4.99" or "4,99" parses depends on the device locale.
-        AddSubscriptionValue(float.Parse(value));
+        // The price is read with a dot decimal whatever the device locale; float.Parse throws
+        // FormatException on text it cannot read.
+        AddSubscriptionValue(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public void AddSessionCount() {

@@ -15,9 +15,9 @@ public class WorldUIFullHorizontal : MonoBehaviour
         // Sliced draw mode is needed for size to stretch the sprite instead of scaling it.
         selfRenderer.drawMode = SpriteDrawMode.Sliced;
 
-        // Dividing by local scale keeps the drawn world width equal to the screen width minus the
-        // right padding.
-        float width = (WorldScreenUtil.Width() - rightPaddingX) / transform.localScale.x;
+        // Dividing by local scale keeps the drawn world width equal to the screen width minus both
+        // paddings.
+        float width = (WorldScreenUtil.Width() - leftPaddingX - rightPaddingX) / transform.localScale.x;
 
         selfRenderer.size = new Vector2(width, selfRenderer.size.y);
         // Places the object leftPaddingX in from the left edge of the screen.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using com.unity3d.player;
@@ -107,6 +108,17 @@ public class ServiceTests
             Assert.True(float.Parse(FirebaseAnalytics.UserProperties["TotalTime"]) > totalTime);
             totalTime = PlayerPrefs.GetFloat("properties_totaltime_key", 0f);
         }
+        // A price as text, on a device whose locale writes a comma decimal, is read the same.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            UserPropertiesTracker.Instance.AddSubscriptionValue("4.99");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        }
+        Assert.Equal(14.97f, PlayerPrefs.GetFloat("properties_subscription_key", 0f), 3);
     }
 
     [Fact]
@@ -132,23 +144,23 @@ public class ServiceTests
     }
 
     [Fact]
-    public void InterstitialWithoutFillIsRetriedEveryTenSecondsThenReportsClosed()
+    public void InterstitialAskedDuringALoadIsRetriedAfterTenSecondsAndWithoutFillFailsThere()
     {
         Commands commands = Open("Ads", true);
         commands.Run("call Global AdHelper.Initialize");
-        EngineHost.Run(6f);
         Func<int> loads = () => IronSource.Calls.Count(c => c == "loadInterstitial");
-        Assert.Equal(3, loads());
+        Assert.True(EngineHost.RunUntil(() => loads() == 1, 6f));
         int closes = 0;
         AdHelper.Instance.onIntertitialClose = () => closes++;
+        // Asked while the first load is pending: nothing opens, so the timeout shows again after 10 s.
         commands.Run("call Global AdHelper.ShowInterstitial");
-        EngineHost.Run(39f);
-        // Three loads on the show, three on each retry at 10, 20 and 30 s.
-        Assert.Equal((0, 15), (closes, loads()));
+        EngineHost.Run(9f);
+        Assert.Equal(3, loads());
         EngineHost.Run(2f);
-        Assert.Equal((1, 18), (closes, loads()));
-        EngineHost.Run(20f);
-        Assert.Equal((1, 18), (closes, loads()));
+        Assert.Equal(6, loads());
+        // The three failed loads of that show report it failed, which ends the retries.
+        EngineHost.Run(40f);
+        Assert.Equal((0, 6), (closes, loads()));
     }
 
     [Fact]

@@ -54,11 +54,16 @@ public class UiKitTests
         TransitionController transition = Get<TransitionController>("Canvas/Transition");
         Run("type Canvas/Drivers/Progress 40");
         Assert.Equal("40 %", Get<Text>("Canvas/Transition/Loading/Percent").text);
+        // Turned off and on again, the overlay hears the progress once more.
+        transition.gameObject.SetActive(false);
+        transition.gameObject.SetActive(true);
+        Run("wait 0.6", "type Canvas/Drivers/Progress 70");
+        Assert.Equal("70 %", Get<Text>("Canvas/Transition/Loading/Percent").text);
 
         Run("click Canvas/Drivers/ShowLoading", "click Canvas/Drivers/HideLoading", "click Canvas/Drivers/HideLoading",
             "click Canvas/Drivers/ShowLoading", "click Canvas/Drivers/ShowLoading");
         Assert.Equal(new[] { "HideEffect", "ShowEffect" }, transition.transitionAnimator.triggers);
-        Assert.Equal(new[] { "Show", "Hide", "Show" }, transition.loadingAnimator.triggers);
+        Assert.Equal(new[] { "Show", "Show", "Hide", "Show" }, transition.loadingAnimator.triggers);
         Assert.True(Shown("Canvas/Transition/Loading"));
         Assert.Equal(string.Empty, Get<Text>("Canvas/Transition/Loading/Percent").text);
     }
@@ -81,12 +86,13 @@ public class UiKitTests
         Assert.Equal("Quit?", Get<Text>(box + "Title").text);
         Assert.Equal(new[] { false, false, false, true, true },
             new[] { "OkButton", "CancelButton", "OkCenterButton", "YesButton", "NoButton" }.Select(b => Shown(box + b)));
-        Run("click " + box + "YesButton");
+        // A Yes that keeps the dialog open can be tapped again.
+        Run("click " + box + "YesButton", "click " + box + "YesButton");
         Assert.True(Shown(box + "YesButton"));
         close = true;
         Run("call " + box + " UIMessageDialog.OnKeyBack");
         Assert.False(Shown("Canvas/UIManager/MessageDialog"));
-        Assert.Equal(new[] { UIMessageDialogAction.Yes, UIMessageDialogAction.No }, answers);
+        Assert.Equal(new[] { UIMessageDialogAction.Yes, UIMessageDialogAction.Yes, UIMessageDialogAction.No }, answers);
 
         UIManager.ShowMessageDialog("Quit?", "Sure?", UIMessageDialogActionStyle.Yes_No, answer, null);
         Run("wait 0.1", "click " + box + "YesButton");
@@ -207,7 +213,7 @@ public class UiKitTests
         Assert.Equal(2.8125f, anchor.x, 4);
         Assert.Equal(0f, anchor.y, 4);
         GameObject bar = EngineHost.Find("MainCamera/Bar");
-        Assert.Equal(4.625f, bar.GetComponent<SpriteRenderer>().size.x, 4);
+        Assert.Equal(4.125f, bar.GetComponent<SpriteRenderer>().size.x, 4);
         Assert.Equal(-2.3125f, bar.transform.position.x, 4);
 
         Screen.SetResolution(1440, 1920, true);
@@ -261,6 +267,14 @@ public class UiKitTests
         Assert.Equal(2, log.Count);
         Run("drag 600 900 400 900", "wait 0.3");
         Assert.Equal("c", log[2]);
+
+        // After a Reset, a done from the action that was running then does not end the new one.
+        queue.AddAction(done => { log.Add("old"); first = done; });
+        queue.Reset();
+        queue.AddAction(done => log.Add("new"));
+        queue.AddAction(done => log.Add("next"));
+        first();
+        Assert.Equal(new[] { "old", "new" }, log.Skip(3));
     }
 
     [Fact]

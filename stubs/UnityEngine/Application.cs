@@ -7,6 +7,7 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         WindowsPlayer = 2,
+        IPhonePlayer = 8,
         Android = 11
     }
 

@@ -71,6 +71,7 @@ namespace Evvezo.CrossPromotion
                 javaClass = new AndroidJavaClass(PackageClassName);
                 javaClass.CallStatic("SetAdsId", InHouseCrossPromotionHelper.Instance.advertisingId);
                 javaClass.CallStatic("InitialAds", InHouseCrossPromotionHelper.Instance.androidLink);
+                initialized = true;
             }
             catch (Exception e)
             {
@@ -79,9 +80,7 @@ namespace Evvezo.CrossPromotion
             { }
 
             OnEnabled();
-            // Set even when the Java calls threw, so the ready checks below report true
-            // regardless.
-            initialized = true;
+            // initialized stays false when the Java calls threw, so the ready checks report false.
             yield return new WaitForSeconds(1f);
         }
 

@@ -27,9 +27,8 @@ namespace Evvezo.CrossPromotion
             {
                 if (instance == null)
                 {
-                    // Creates the helper with new instead of adding it as a component, so Awake
-                    // and StartCoroutine depend on a scene instance having set instance first.
-                    instance = new InHouseCrossPromotionHelper();
+                    // Without a helper in the scene, one is added on an object of its own.
+                    instance = new GameObject("InHouseCrossPromotionHelper").AddComponent<InHouseCrossPromotionHelper>();
                 }
                 return instance;
             }
@@ -119,9 +118,16 @@ namespace Evvezo.CrossPromotion
                     config = config + SystemInfo.deviceType + ";";
                     config = config + SystemInfo.operatingSystem + ";";
                     config = config + Application.systemLanguage + ";";
-                    // This throws when no IPv4 address exists, and the rest of the callback is
-                    // then skipped.
-                    config = config + IPManager.GetLocalIPAddress() + ";";
+                    // Without an IPv4 address or a host name lookup the address is left empty.
+                    string localIP = "";
+                    try
+                    {
+                        localIP = IPManager.GetLocalIPAddress();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    config = config + localIP + ";";
                     config = config + SystemHelper.deviceUniqueID + ";";
                     config = config + ";";
                     

@@ -472,13 +472,12 @@ namespace Evvezo.Utils
         private void OnRewardVideoWatched()
         {
             // Provider events that arrive after a timeout or close already cleared the flag are
-            // ignored, so the reward callback runs at most once per request.
+            // ignored. The flag stays set for the close that follows.
             if (!openingRewardVideo)
             {
                 return;
             }
 
-            openingRewardVideo = false;
             StopTimeOutRewardedCoroutine();
             string provider = rewardVideoProviders[iRewardVideoProvider].Name();
             LogRewardVideoWatched(provider);
