@@ -229,8 +229,8 @@ public class AmaDemoGamePlay : SingletonMono<AmaDemoGamePlay>
             #endregion
         }
 
-        // Release uses the lane under the finger at that moment, so sliding off a pad before
-        // lifting leaves that pad lit.
+        // Release uses the lane stored when the finger went down, so sliding off a pad before
+        // lifting still releases that pad.
         if(touch.phase == TouchPhase.Began){
             touch.lineIndex = lineIndex;
             OnPressTouch(touch, lineIndex);
@@ -238,7 +238,7 @@ public class AmaDemoGamePlay : SingletonMono<AmaDemoGamePlay>
             // nothing
         }else {
             // maybe phase end || canceled
-            OnCancelTouch(touch, lineIndex);
+            OnCancelTouch(touch, touch.lineIndex);
         }
     }
 

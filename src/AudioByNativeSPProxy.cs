@@ -40,8 +40,8 @@ public class AudioByNativeSPProxy : AudioBaseProxy
 
     public void SeekMainGamePlayAudio(float seekTime)
     {
-        // Truncates before scaling: 2.5 s becomes 2000 ms, unlike PlayMainGamePlayAudioSeekTime.
-        Singleton<Evvezo.NativeAudioBySP.AmaNativeAudio>.Instance.OnSeekTo((long)(seekTime) * 1000);
+        // Keeps the fraction, as PlayMainGamePlayAudioSeekTime does: 2.5 s becomes 2500 ms.
+        Singleton<Evvezo.NativeAudioBySP.AmaNativeAudio>.Instance.OnSeekTo((long)(seekTime * 1000));
     }
 
     public void PauseMainGamePlayAudio(bool isPause)

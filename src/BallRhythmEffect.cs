@@ -38,8 +38,8 @@ public class BallRhythmEffect : MonoBehaviour
     public void SetPadNoteData(NoteData pad){
         padData = pad;
 
-        // check line index for color
-        int line = pad.stringIndex%3;
+        // check line index for color; a negative index takes the first line, as SetActiveEffect does
+        int line = Mathf.Max(pad.stringIndex, 0)%3;
 
         SetImageSprite(listSprite[line]);
     }
@@ -55,13 +55,13 @@ public class BallRhythmEffect : MonoBehaviour
     }
     public void SetActiveEffect(){
         
-        // A negative stringIndex gives a negative remainder below, which would index the lane
-        // arrays out of range.
+        // A negative stringIndex would give a negative remainder below, which would index the lane
+        // arrays out of range, so it is clamped first.
         int idLine = padData.stringIndex;
         if(idLine < 0){
             idLine = 0;
         }
-        int idline = padData.stringIndex%3;
+        int idline = idLine%3;
 
         cachePosBegin = ballManager.GetPosBegin(idline);
         cachePosEnd = ballManager.GetPosEnd(idline);
@@ -78,7 +78,7 @@ public class BallRhythmEffect : MonoBehaviour
 
         // The finished ball is parked back at its start point until the manager returns it to the
         // pool.
-        transform.localPosition = cachePosBegin;
+        transform.position = cachePosBegin;
 
         status = BallRhythmEffectStatus.Finish;
     }

@@ -172,7 +172,7 @@ public class UIDialogInGameLoading : UIDialog
 			}
 			else
 			{
-				Development.Log("DownloadDataFile File failed:" + resultCallback.error);
+				Development.Log("DownloadDataFile File failed:" + resultCallback?.error);
 				ShowMessageError(FileIOStage.DownloadFailed);
 			}
 		}, delegate (float progress)
@@ -263,7 +263,7 @@ public class UIDialogInGameLoading : UIDialog
 			}
 			else
 			{
-				Development.Log("DownloadDataFile File failed:" + resultCallback.error);
+				Development.Log("DownloadDataFile File failed:" + resultCallback?.error);
 				ShowMessageError(FileIOStage.DownloadFailed);
 			}
 		}, delegate (float progress)

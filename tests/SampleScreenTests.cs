@@ -82,9 +82,13 @@ public class SampleScreenTests : IDisposable
             Assert.Empty(server.Take());
 
             Run("click " + ui + "InitRecordButton", "click " + ui + "StartRecordButton", "wait 0.2", "click " + ui + "StopRecordButton");
-            Assert.True(new FileInfo(Path.Combine(Application.persistentDataPath, "Music", "temp.wav")).Length > 44);
-            Run("click " + ui + "StopRecordButton");
-            Assert.Contains("temp.wav' already exists", log.ToString());
+            FileInfo saved = new FileInfo(Path.Combine(Application.persistentDataPath, "Music", "temp.wav"));
+            long first = saved.Length;
+            Assert.True(first > 44);
+            // A second, longer recording replaces the first.
+            Run("click " + ui + "StartRecordButton", "wait 0.4", "click " + ui + "StopRecordButton");
+            saved.Refresh();
+            Assert.True(saved.Length > first);
         }
     }
 

@@ -120,6 +120,9 @@ public class SongDemoTests
             Assert.False(Shown("GamePlay/Button1/Light"));
             Run("touch 0 ended 540 384");
             Assert.False(Shown("GamePlay/Button2/Light"));
+            // Pressed, slid off the pads and lifted there: the pad is released all the same.
+            Run("touch 0 began 540 384", "touch 0 moved 540 1500", "touch 0 ended 540 1500");
+            Assert.False(Shown("GamePlay/Button2/Light"));
             Assert.True(EngineHost.RunUntil(() => Label("Canvas/Score") == "10", 1f));
 
             Run("pause on");

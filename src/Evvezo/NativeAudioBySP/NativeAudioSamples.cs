@@ -184,7 +184,7 @@ namespace Evvezo.NativeAudioBySP
                     callback(www);
                 }
             }
-
+            www.Dispose();
         }
         public void GetInfo()
         {
@@ -262,9 +262,8 @@ namespace Evvezo.NativeAudioBySP
                 Debug.LogError("AAA StopRecord pathFile Info Length:" + fileInfo.Length);
             }
 
-            // File.Copy without overwrite throws once temp.wav already exists in Music, and also
-            // throws when no temp file was written.
-            System.IO.File.Copy(pathTemp, pathDes);
+            // Overwrites the last recording's temp.wav in Music; throws when no temp file was written.
+            System.IO.File.Copy(pathTemp, pathDes, true);
             Debug.LogError("AAA StopRecord Copy finish");
             bool result2 = System.IO.File.Exists(pathDes);
             if (result2)
