@@ -181,12 +181,19 @@ public class KHBoardController : MonoBehaviour
     {
         string mp3Path = Application.streamingAssetsPath + Path.DirectorySeparatorChar + m_mp3Path[lvl];
         string binPath = Application.streamingAssetsPath + Path.DirectorySeparatorChar + m_binPath[lvl];
+        // A desktop or editor path has no scheme for WWW; Android's jar:file:// one has.
+        if (!mp3Path.Contains("://"))
+        {
+            mp3Path = "file://" + mp3Path;
+            binPath = "file://" + binPath;
+        }
 
         StartCoroutine(LoadContent(mp3Path, binPath));
     }
 
     /// <summary>
-    /// The mp3 is loaded before the bin, so the clip is assigned before StartPlaying runs.
+    /// The mp3 is loaded before the bin, so the clip is assigned before StartPlaying runs. A failed
+    /// download of either is logged and nothing plays.
     /// </summary>
     IEnumerator LoadContent(string urlMp3, string urlBin)
     {
@@ -198,6 +205,14 @@ public class KHBoardController : MonoBehaviour
         WWW wwwbin = new WWW(urlBin);
         yield return wwwbin;
         byte[] dataMidi = wwwbin.bytes;
+        // The mp3 request stays open: its clip streams from it.
+        string error = string.IsNullOrEmpty(wwwmp3.error) ? wwwbin.error : wwwmp3.error;
+        wwwbin.Dispose();
+        if (!string.IsNullOrEmpty(error))
+        {
+            Debug.LogError("Error: " + error);
+            yield break;
+        }
 
         bool isParseNoteSuccess = false;
         // Both callbacks set the flag, so the coroutine always continues. On error, playback

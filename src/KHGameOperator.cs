@@ -249,7 +249,7 @@ public class KHGameOperator : SingletonMono<KHGameOperator>
         gamePlayable = false;
 
 		// analytic
-		timePlayPerLevel.Add(currentLevel.ToString(), timePlay.ToString());
+		timePlayPerLevel[currentLevel.ToString()] = timePlay.ToString();
 		totaltimePlay += timePlay;
 
 		SingletonMono<AnalyticService>.Instance.LogEvent(KHGameConsts.ANALYTIC_LEVEL_END, new Dictionary<string, object>

@@ -153,7 +153,9 @@ public class KHKnifeController : MonoBehaviour
 
 	public void KnifeCollisionHandler(KHKnifeScript script, string type)
 	{
-		throwKnifeCompleted = true;
+		// A fruit is passed through, so the knife is still in flight until it hits the board or a knife.
+		if (type != KHGameConsts.COLLIDE_FRUIT)
+			throwKnifeCompleted = true;
 		switch (type)
 		{
 			case KHGameConsts.COLLIDE_BOARD:

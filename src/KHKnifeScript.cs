@@ -75,10 +75,11 @@ void OnCollisionEnter2D(Collision2D collision)
             OnCollisionEnterAction(this, "Gameboard");
         }
 
-        // Vector2 is a struct and points returns a copy, so these Set calls leave the collider
-        // shape as it was.
-        knifeCollider.points[1].Set(knifeCollider.points[1].x, knifeCollider.points[1].y - 0.3f);
-        knifeCollider.points[2].Set(knifeCollider.points[2].x, knifeCollider.points[2].y - 0.3f);
+        // points returns a copy, so the shortened copy is assigned back to change the shape.
+        Vector2[] points = knifeCollider.points;
+        points[1].Set(points[1].x, points[1].y - 0.3f);
+        points[2].Set(points[2].x, points[2].y - 0.3f);
+        knifeCollider.points = points;
     }
 
     else if(collision.collider.tag == "Knife")

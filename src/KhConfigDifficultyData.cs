@@ -46,6 +46,7 @@ public class KHConfigDifficultyData : GConfigDataTable<KHConfigDifficultyItem>{
 
     public KHConfigDifficultyItem GetSongDataById(string id)
     {
-        return FindRecordByIndex<string>("id", id);
+        // The table has no id column; a difficulty's id is its level.
+        return FindRecordByIndex<int>("level", int.Parse(id));
     }
 }

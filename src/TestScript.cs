@@ -83,16 +83,17 @@ IEnumerator loadLevelCr(int lvl) {
     
     Debug.Log("Level: " + lvl);
     
-    // Level n removes level n-1's objects, held at list index n-2.
+    mainCanvas.SetActive(false);
+    popup.SetActive(true);
+    yield return new WaitForSeconds(1.0f);
+    
+    // Level n removes level n-1's objects, held at list index n-2; after the wait, since a click
+    // within the last second has not spawned them yet.
     if(lvl > 1)
     {
         Destroy(m_gameboards[lvl-2]);
         Destroy(m_knives[lvl-2]);
     }
-    mainCanvas.SetActive(false);
-    popup.SetActive(true);
-    yield return new WaitForSeconds(1.0f);
-    
     popup.SetActive(false);
     mainCanvas.SetActive(true);
     SpawnPrefab(lvl-1);

@@ -32,6 +32,7 @@ public class ConfigDifficultyTests
         TestWorld.Reset();
         KHConfigDifficultyData table = ConfigManager.Instance.KHConfigDifficulty;
         Assert.Equal(KHGameConsts.NUMBER_LOCAL_CONTENTS, table.records.Count);
+        Assert.Same(table.records[4], table.GetSongDataById("5"));
         foreach (KHConfigDifficultyItem level in table.records)
         {
             Assert.InRange(level.numKnife, 5, 12);

@@ -22,6 +22,18 @@ public class KnifeGameTests
         Assert.Equal("level 1", game.ui.challengeRecord.text);
         Assert.Null(EngineHost.Find("SplashScene"));
         Assert.NotNull(EngineHost.Find("Global").GetComponent<UserPropertiesTracker>());
+
+        // The online path's empty links fail to download: the board does not start.
+        game.op.boardController.StartLoading(true, 0);
+        EngineHost.RealTime = true;
+        try
+        {
+            Assert.False(EngineHost.RunUntil(() => game.op.boardController.isPlayable, 1f));
+        }
+        finally
+        {
+            EngineHost.RealTime = false;
+        }
     }
 
     [Fact]
@@ -78,6 +90,14 @@ public class KnifeGameTests
         Assert.False(game.ui.continueCanvas.activeSelf);
         Assert.Equal("2", game.ui.gameoverScoreText.text);
         Assert.Equal(2, PlayerPrefs.GetInt("Bestscore", 0));
+
+        // A challenge run lost after it: its end is logged too.
+        game.Run("click Canvas/GameOverCanvas/MenuButton");
+        game.Begin("ChallengeButton");
+        Assert.True(game.Throw());
+        Assert.False(game.Throw(true));
+        Assert.True(EngineHost.RunUntil(() => game.ui.gameoverCanvas.activeSelf, 5f));
+        Assert.Equal(2, UnityEngine.Analytics.Analytics.Events.Count(e => e.Key == KHGameConsts.ANALYTIC_END_GAME));
 
         // A new run of the app shows the best score on the menu.
         game = KnifeGame.Start(data);

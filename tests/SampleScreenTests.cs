@@ -156,6 +156,12 @@ public class SampleScreenTests : IDisposable
         }
         Run("tap");
         Assert.Contains("MAX LEVELS!", log.ToString());
+
+        // Two taps within the second: both levels load, the second in place of the first.
+        Open("BoardTest");
+        dynamic = EngineHost.Find("Dynamic").transform;
+        Run("tap", "wait 0.1", "tap", "wait 1.2");
+        Assert.Equal(new[] { "Board1(Clone)", "Knife1(Clone)" }, Enumerable.Range(0, dynamic.childCount).Select(c => dynamic.GetChild(c).name));
     }
 
     [Fact]
