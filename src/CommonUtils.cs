@@ -10,8 +10,7 @@ public static class CommonUtils
     /// </summary>
     public static string ToLocalizedText(this int textId)
     {
-        var raw = (Singleton<ConfigManager>.instance.ConfigLocalization.GetTextByID(textId)).Replace("\\n", "\n");
-        return raw;
+        return Singleton<ConfigManager>.instance.ConfigLocalization.GetTextByID(textId).Replace("\\n", "\n");
     }
 
     public static string Truncate(this string value, int maxChars)
@@ -45,8 +44,7 @@ public static class CommonUtils
         {
             return outputNumber;
         }
-        string a = input.Substring(firstDigitIndex, lastDigitIndex - firstDigitIndex + 1);
-        outputNumber = float.Parse(a);
+        outputNumber = float.Parse(input.Substring(firstDigitIndex, lastDigitIndex - firstDigitIndex + 1));
         return outputNumber;
     }
 
@@ -68,7 +66,6 @@ public static class CommonUtils
         {
             return input;
         }
-        string result = string.Empty;
         int firstDigitIndex = -1;
         int lastDigitIndex = 0;
         for (int i = 0; i < input.Length; i++)
@@ -144,8 +141,7 @@ public static class CommonUtils
             }
 
             // Replace swaps every occurrence of numberString in input.
-            result = input.Replace(numberString, outNumString);
-            return result;
+            return input.Replace(numberString, outNumString);
         }
         catch (Exception e)
         {

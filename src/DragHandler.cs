@@ -52,8 +52,8 @@ public class DragHandler : MonoBehaviour
     int CheckDrag(Vector2 inputVec)
     {
         Vector2 delta = (inputVec - beginDragVec2);
-        float dragInMm = delta.magnitude;
-        if (dragInMm < triggerDragDistanceInPixels)
+        float dragDistance = delta.magnitude;
+        if (dragDistance < triggerDragDistanceInPixels)
         {
             return 0;
         }

@@ -71,10 +71,9 @@ public class UIInputField : MonoBehaviour
 
     public void OnTextChange(string text)
     {
-        string outputText = text;
         //Only allow char alphabel and number
 
-        outputText = LimitedChar(text);
+        string outputText = LimitedChar(text);
         // Truncation runs before cleaning, so the result can be shorter than the limit. With limit
         // 5, "a!b!cde" becomes "a!b!c..." and then "abc".
         outputText = CheckSpecialChar(outputText);
