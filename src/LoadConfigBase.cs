@@ -80,10 +80,9 @@ public class LoadConfigBase
     /// </summary>
     void LoadGameConfigFromResource(bool isCache = true)
     {
-        string file = resourceFile;
         try
         {
-            UnityEngine.Object result = Resources.Load(file);
+            UnityEngine.Object result = Resources.Load(resourceFile);
             if (result)
             {
                 TextAsset textAsset = (TextAsset)result;

@@ -38,8 +38,8 @@ public class LoadConfigIap : LoadConfigBase
     public override bool CheckNeedDownload()
     {
         // -1 default forces a download when no IAP version is stored.
-        int gameSettingVersion = PlayerPrefs.GetInt("Pref_Index_Iap", -1);
-        if (gameSettingVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_iap_version)
+        int cachedVersion = PlayerPrefs.GetInt("Pref_Index_Iap", -1);
+        if (cachedVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_iap_version)
         {
             return true;
         }

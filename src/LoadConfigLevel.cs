@@ -39,8 +39,8 @@ public class LoadConfigLevel : LoadConfigBase
     public override bool CheckNeedDownload()
     {
         // -1 when nothing is stored, so the first run always downloads.
-        int gameSettingVersion = PlayerPrefs.GetInt("Pref_Index_UserLevel", -1);
-        if (gameSettingVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_user_level)
+        int cachedVersion = PlayerPrefs.GetInt("Pref_Index_UserLevel", -1);
+        if (cachedVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_user_level)
         {
             return true;
         }

@@ -39,8 +39,8 @@ public class LoadConfigLocalization : LoadConfigBase
     public override bool CheckNeedDownload()
     {
         // -1 when nothing is stored, which mismatches any real version number.
-        int gameSettingVersion = PlayerPrefs.GetInt("Pref_Index_Localization", -1);
-        if (gameSettingVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_localization)
+        int cachedVersion = PlayerPrefs.GetInt("Pref_Index_Localization", -1);
+        if (cachedVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_localization)
         {
             return true;
         }

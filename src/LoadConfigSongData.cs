@@ -37,8 +37,8 @@ public class LoadConfigSongData : LoadConfigBase
     public override bool CheckNeedDownload()
     {
         // -1 when nothing is stored, which forces a download.
-        int gameSettingVersion = PlayerPrefs.GetInt("Pref_Index_SongData", -1);
-        if (gameSettingVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_song_data)
+        int cachedVersion = PlayerPrefs.GetInt("Pref_Index_SongData", -1);
+        if (cachedVersion != Singleton<ConfigManager>.Instance.ConfigGameVersion.version_song_data)
         {
             return true;
         }

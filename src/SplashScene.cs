@@ -34,7 +34,7 @@ public class SplashScene : MonoBehaviour
 	{
 		int designWidth = 640;
 		int designHeight = 1136;
-		// 0.5625 is 640 / 1136 rounded, a 9:16 portrait ratio.
+		// 0.5625 is a 9:16 portrait ratio, close to 640 / 1136.
 		float designRatio = 0.5625f;
 
 		float screenRatio = (Screen.width * 1f) / (Screen.height);
@@ -66,8 +66,7 @@ public class SplashScene : MonoBehaviour
         }
 		Application.targetFrameRate = 60;
 
-		InHouseCrossPromotionHelper is2hInstance = InHouseCrossPromotionHelper.Instance;
-		is2hInstance.ActiveUnity("https://crosspromo.example/config/CROSS_PROMOTION_CONFIG_ID");
+		InHouseCrossPromotionHelper.Instance.ActiveUnity("https://crosspromo.example/config/CROSS_PROMOTION_CONFIG_ID");
 		
 		Initial();
 
@@ -439,19 +438,19 @@ public class SplashScene : MonoBehaviour
 		int bufferSize = MobileNativeService.Instance.GetBufferSize();
 		// Latency from the config table, converted from milliseconds to seconds and clamped to
 		// 0–0.5 s. For example, 120 becomes 0.12.
-		float samplingRatePI = ConfigManager.Instance.ConfigLatency.GetLatency(androidAPI, bufferSize)/1000f;
-        if (samplingRatePI < 0f)
+		float latency = ConfigManager.Instance.ConfigLatency.GetLatency(androidAPI, bufferSize)/1000f;
+        if (latency < 0f)
         {
-            samplingRatePI = 0f;
+            latency = 0f;
         }
         else
-        if (samplingRatePI > 0.5f)
+        if (latency > 0.5f)
         {
-            samplingRatePI = 0.5f;
+            latency = 0.5f;
         }
 		// The audio sync delay is that latency plus a fixed warm-up.
-		GameConsts.TIME_DELAY_REALTIME_AUDIO_SYNC = samplingRatePI + GameConsts.TIME_LATENCY_WARNUP_AUDIO;
-		Development.Log("Mobile API:" + androidAPI + ", BufferSize:" + bufferSize + ", Latency:" +samplingRatePI + "," + GameConsts.TIME_DELAY_REALTIME_AUDIO_SYNC);
+		GameConsts.TIME_DELAY_REALTIME_AUDIO_SYNC = latency + GameConsts.TIME_LATENCY_WARNUP_AUDIO;
+		Development.Log("Mobile API:" + androidAPI + ", BufferSize:" + bufferSize + ", Latency:" +latency + "," + GameConsts.TIME_DELAY_REALTIME_AUDIO_SYNC);
 		AnalyticService.Instance.LogEvent("SplashLoading_Step7_InitialService", null, ANALYTIC_MODULE.ALL_EXCLUDE_APPSFLYER);
 
         GameGlobalServices.Instance.ProcessingLocalPush();

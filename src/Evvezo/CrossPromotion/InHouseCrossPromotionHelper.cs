@@ -148,23 +148,23 @@ namespace Evvezo.CrossPromotion
         {
             foreach (InHouseCrossPromotionProvider provider in adsProvidersMap.Values)
             {
-                provider.OnInitIntertitialAds += new Action(OnInitIntertitialAds);
-                provider.OnInterstitialRequest += new Action(OnInterstitialRequest);
-                provider.OnInterstitialRequestFailed += new Action(OnInterstitialRequestFailed);
-                provider.OnInterstitialRequestSuccess += new Action(OnInterstitialRequestSuccess);
-                provider.OnInterstitialShowSuccess += new Action(OnInterstitialShowSuccess);
-                provider.OnInterstitialClosed += new Action(OnInterstitialClosed);
-                provider.OnInterstitialEnd += new Action(OnInterstitialEnd);
-                provider.OnInterstitialClicked += new Action(OnInterstitialClicked);
+                provider.OnInitIntertitialAds += OnInitIntertitialAds;
+                provider.OnInterstitialRequest += OnInterstitialRequest;
+                provider.OnInterstitialRequestFailed += OnInterstitialRequestFailed;
+                provider.OnInterstitialRequestSuccess += OnInterstitialRequestSuccess;
+                provider.OnInterstitialShowSuccess += OnInterstitialShowSuccess;
+                provider.OnInterstitialClosed += OnInterstitialClosed;
+                provider.OnInterstitialEnd += OnInterstitialEnd;
+                provider.OnInterstitialClicked += OnInterstitialClicked;
 
-                provider.OnInitRewardAds += new Action(OnInitRewardAds);
-                provider.OnRewardVideoRequest += new Action(OnRewardVideoRequest);
-                provider.OnRewardVideoShowSuccess += new Action(OnRewardVideoShowSuccess);
-                provider.OnRewardVideoClosed += new Action(OnRewardVideoClosed);
-                provider.OnRewardedVideoAdsRequestSuccess += new Action(OnRewardedVideoAdsRequestSuccess);
-                provider.OnRewardedVideoAdEnded += new Action(OnRewardedVideoAdEnded);
-                provider.OnRewardedVideoAdRequestFailed += new Action(OnRewardedVideoAdRequestFailed);
-                provider.OnRewardedVideoAdClicked += new Action(OnRewardedVideoAdClicked);
+                provider.OnInitRewardAds += OnInitRewardAds;
+                provider.OnRewardVideoRequest += OnRewardVideoRequest;
+                provider.OnRewardVideoShowSuccess += OnRewardVideoShowSuccess;
+                provider.OnRewardVideoClosed += OnRewardVideoClosed;
+                provider.OnRewardedVideoAdsRequestSuccess += OnRewardedVideoAdsRequestSuccess;
+                provider.OnRewardedVideoAdEnded += OnRewardedVideoAdEnded;
+                provider.OnRewardedVideoAdRequestFailed += OnRewardedVideoAdRequestFailed;
+                provider.OnRewardedVideoAdClicked += OnRewardedVideoAdClicked;
                 StartCoroutine(provider.Initialize());
             }
         }
@@ -196,8 +196,7 @@ namespace Evvezo.CrossPromotion
                 {
                     continue;
                 }
-                InHouseCrossPromotionProvider provider = adsProvidersMap[s];
-                interstitialProviders.Add(provider);            
+                interstitialProviders.Add(adsProvidersMap[s]);            
             }
         }
 
