@@ -152,9 +152,7 @@ public class AdsIronSource : AdsProvider {
 	public override void ShowRewardVideo () {
 		// Without an available video it reports failure at once, which makes AdHelper fail over to
 		// the next provider.
-		bool rewardVideoAvailable = IronSource.Agent.isRewardedVideoAvailable();
-
-		if(rewardVideoAvailable){
+		if(IronSource.Agent.isRewardedVideoAvailable()){
 			try{
 				IronSource.Agent.showRewardedVideo();
 			}
@@ -284,9 +282,9 @@ public class AdsIronSource : AdsProvider {
 	* 
 	* @param - placement - the Placement the user completed a video from.
 	*/
-	void RewardedVideoAdRewardedEvent(IronSourcePlacement ssp)
+	void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
 	{
-		Development.Log("Ads - IronSource rewarded video rewarded: amount = " + ssp.getRewardAmount () + " name = " + ssp.getRewardName());
+		Development.Log("Ads - IronSource rewarded video rewarded: amount = " + placement.getRewardAmount () + " name = " + placement.getRewardName());
 		OnRewardVideoWatched();
 	}
 	// Invoked when the video ad is closed.  

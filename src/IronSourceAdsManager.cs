@@ -339,11 +339,11 @@ public class IronSourceAdsManager : MonoBehaviour
 	/// The reward is granted here, not on close; the close callback also calls OnFinishRewardVideo
 	/// with JUST_CLOSE, so AdsService gets both results and must handle either order.
 	/// </summary>
-	private void RewardedVideoAdRewardedEvent(IronSourcePlacement ssp)
+	private void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
 	{
 		if (AdsService.Instance.isCanShowLog)
 		{
-			Debug.Log("[IronSourceAdsManager : ] I got RewardedVideoAdRewardedEvent, amount = " + ssp.getRewardAmount() + " name = " + ssp.getRewardName());
+			Debug.Log("[IronSourceAdsManager : ] I got RewardedVideoAdRewardedEvent, amount = " + placement.getRewardAmount() + " name = " + placement.getRewardName());
 		}
 		AdsService.Instance.OnFinishRewardVideo(RewardVideoResult.FINISH_REWARD_ADS);
 		paramData.Clear();

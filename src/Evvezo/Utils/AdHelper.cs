@@ -482,7 +482,7 @@ namespace Evvezo.Utils
             string provider = rewardVideoProviders[iRewardVideoProvider].Name();
             LogRewardVideoWatched(provider);
             Development.Log("Ads - Rewarded video from " + provider + " watched");
-            // Sets skipNextInterstitial; nothing shown here reads it.
+            // Sets skipNextInterstitial; nothing reads it.
             skipNextInterstitial = true;
             if (onRewardVideoWatched != null)
             {
