@@ -16,7 +16,7 @@ public class KHBoardController : MonoBehaviour
     public GameObject Holder;
     GameObject currentBoard;
 
-    Vector3 boardCurrentPosition;
+    Vector3 boardRestPosition;
 
     [Header("Prefabs")]
     public List<GameObject> m_boardsPrefab = new List<GameObject>();
@@ -58,7 +58,7 @@ public class KHBoardController : MonoBehaviour
         isPlayable = false;
 
         // The y of 3.4 is the Holder's rest height that TwitchTheBoard returns to.
-        boardCurrentPosition = new Vector3(0f, 3.4f, -5f);
+        boardRestPosition = new Vector3(0f, 3.4f, -5f);
 
         isReady = false;
 
@@ -214,21 +214,21 @@ public class KHBoardController : MonoBehaviour
             yield break;
         }
 
-        bool isParseNoteSuccess = false;
+        bool isNoteParseDone = false;
         // Both callbacks set the flag, so the coroutine always continues. On error, playback
         // starts with noteData left as it was.
         NoteGeneration.LoadFileContent(dataMidi, Difficulty.HARD, noteData =>
         {
             this.noteData = noteData;
             // OK, now we have notes, use it for your game!
-            isParseNoteSuccess = true;
+            isNoteParseDone = true;
         }, (error) =>
         {
             Debug.LogError("Error: " + error);
-            isParseNoteSuccess = true;
+            isNoteParseDone = true;
         });
 
-        while (!isParseNoteSuccess)
+        while (!isNoteParseDone)
         {
             yield return null;
         }
@@ -310,10 +310,10 @@ public class KHBoardController : MonoBehaviour
     public void BoardSpawn(int boardModelIndex)
     {
         GameObject boardPrefab = m_boardsPrefab[boardModelIndex];
-        currentBoard = (GameObject)Instantiate(boardPrefab, boardPrefab.transform.position, boardPrefab.transform.rotation);
+        currentBoard = Instantiate(boardPrefab, boardPrefab.transform.position, boardPrefab.transform.rotation);
         // The prefab must carry a CircleCollider2D. With knifeDepth 0.7 the radius is 4 - 0.7 =
         // 3.3, so knives stop inside the board edge.
-        currentBoard.GetComponent<CircleCollider2D>().radius = (float)4f - knifeDepth;
+        currentBoard.GetComponent<CircleCollider2D>().radius = 4f - knifeDepth;
         // worldPositionStays false keeps the prefab's transform as local values under Dynamic.
         currentBoard.transform.SetParent(Dynamic.transform, false);
     }
@@ -338,9 +338,9 @@ public class KHBoardController : MonoBehaviour
     {
         seq = DG.Tweening.DOTween.Sequence();
         float offsetPos = 0.15f;
-        seq.Append(Holder.transform.DOLocalMoveY(boardCurrentPosition.y + offsetPos, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(offsetRotation, 0f, 0f), 0.1f))
-            .Append(Holder.transform.DOLocalMoveY(boardCurrentPosition.y - offsetPos / 4, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(-offsetRotation / 2, 0f, 0f), 0.1f))
-            .Append(Holder.transform.DOLocalMoveY(boardCurrentPosition.y + offsetPos / 4, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(offsetRotation / 2, 0f, 0f), 0.1f))
-            .Append(Holder.transform.DOLocalMoveY(boardCurrentPosition.y, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.1f)).Play();
+        seq.Append(Holder.transform.DOLocalMoveY(boardRestPosition.y + offsetPos, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(offsetRotation, 0f, 0f), 0.1f))
+            .Append(Holder.transform.DOLocalMoveY(boardRestPosition.y - offsetPos / 4, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(-offsetRotation / 2, 0f, 0f), 0.1f))
+            .Append(Holder.transform.DOLocalMoveY(boardRestPosition.y + offsetPos / 4, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(offsetRotation / 2, 0f, 0f), 0.1f))
+            .Append(Holder.transform.DOLocalMoveY(boardRestPosition.y, 0.1f)).Join(Holder.transform.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.1f)).Play();
     }
 }

@@ -71,24 +71,24 @@ public class KHEffectController : MonoBehaviour
     {
         // Every hit creates a new instance, and instances accumulate until EffectsClean. The
         // prefab root must hold a ParticleSystem.
-        GameObject fruits = Instantiate(hitFruitFx, gameObject.transform) as GameObject;
-        fruits.GetComponent<ParticleSystem>().Play();
-        m_hitFruitFx.Add(fruits);
+        GameObject fx = Instantiate(hitFruitFx, gameObject.transform);
+        fx.GetComponent<ParticleSystem>().Play();
+        m_hitFruitFx.Add(fx);
     }
 
     public void PlayBoardHitFx()
     {
-        GameObject board = Instantiate(hitBoardFx, gameObject.transform) as GameObject;
-        board.GetComponent<ParticleSystem>().Play();
-        m_hitBoardFx.Add(board);
+        GameObject fx = Instantiate(hitBoardFx, gameObject.transform);
+        fx.GetComponent<ParticleSystem>().Play();
+        m_hitBoardFx.Add(fx);
     }
 
     public void PlayBoardExplodeFx(int currentBoardModelIndex)
     {
         // currentBoardModelIndex must be within ExplodeFx, which is indexed like the board prefab
         // list.
-        GameObject board = Instantiate(ExplodeFx[currentBoardModelIndex], gameObject.transform) as GameObject;
-        board.GetComponent<ParticleSystem>().Play();
-        m_ExplodeFx.Add(board);
+        GameObject fx = Instantiate(ExplodeFx[currentBoardModelIndex], gameObject.transform);
+        fx.GetComponent<ParticleSystem>().Play();
+        m_ExplodeFx.Add(fx);
     }
 }

@@ -8,12 +8,12 @@ using UnityEngine;
 public class KHFruitScript : MonoBehaviour
 {
     private BoxCollider2D fruitCollider;
-    private GameObject deFruit;
+    private GameObject fruitSprite;
 
     private void Awake()
     {
         fruitCollider = GetComponent<BoxCollider2D>();
-        deFruit = transform.GetChild(0).gameObject;
+        fruitSprite = transform.GetChild(0).gameObject;
     }
 
     void Start()
@@ -25,13 +25,13 @@ public class KHFruitScript : MonoBehaviour
 
     }
 
-    public IEnumerator jumpOperator(Vector3 st, Vector3 de)
+    public IEnumerator jumpOperator(Vector3 startPos, Vector3 endPos)
     {
         if (gameObject.activeSelf)
         {
             // Out and back each take 0.2 s; the coroutine does nothing on an inactive object.
-            yield return StartCoroutine(MoveNSpinObject(st, de, 0.2f, 5));
-            yield return StartCoroutine(MoveNSpinObject(de, st, 0.2f, 5));
+            yield return StartCoroutine(MoveNSpinObject(startPos, endPos, 0.2f, 5));
+            yield return StartCoroutine(MoveNSpinObject(endPos, startPos, 0.2f, 5));
         }
     }
 
@@ -43,9 +43,9 @@ public class KHFruitScript : MonoBehaviour
         {
             // i can pass 1 on the last frame; Lerp clamps, so the end position is still exact.
             i += Time.deltaTime * rate;
-            deFruit.transform.localPosition = Vector3.Lerp(startPos, endPos, i);
+            fruitSprite.transform.localPosition = Vector3.Lerp(startPos, endPos, i);
             fruitCollider.offset = Vector3.Lerp(startPos, endPos, i);
-            deFruit.transform.Rotate(new Vector3(0, 0, -speed));
+            fruitSprite.transform.Rotate(new Vector3(0, 0, -speed));
             yield return null;
         }
     }

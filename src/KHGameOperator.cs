@@ -86,16 +86,16 @@ public class KHGameOperator : SingletonMono<KHGameOperator>
 		for (int i = 0; i < m_preKnivesAnglesRaw.Count; i++)
 		{
 			m_preKnivesAngles[i] = new List<string>();
-			string[] splitArray = m_preKnivesAnglesRaw[i].Split(char.Parse(","));
+			string[] preKnivesAngleParts = m_preKnivesAnglesRaw[i].Split(char.Parse(","));
 			// Splitting an empty string gives one empty element, which would otherwise count as
 			// one knife at angle "".
-			if (splitArray[0] != string.Empty)
-				m_preKnivesAngles[i].AddRange(splitArray);
+			if (preKnivesAngleParts[0] != string.Empty)
+				m_preKnivesAngles[i].AddRange(preKnivesAngleParts);
 
 			m_fruitsAngles[i] = new List<string>();
-			string[] splitArray2 = m_fruitsAnglesRaw[i].Split(char.Parse(","));
-			if (splitArray2[0] != string.Empty)
-				m_fruitsAngles[i].AddRange(splitArray2);
+			string[] fruitsAngleParts = m_fruitsAnglesRaw[i].Split(char.Parse(","));
+			if (fruitsAngleParts[0] != string.Empty)
+				m_fruitsAngles[i].AddRange(fruitsAngleParts);
 		}
 
 		// for ui

@@ -105,7 +105,7 @@ public class KHKnifeController : MonoBehaviour
 	private void KnifeSpawn()
 	{
 		GameObject model = m_knivesModel[currentModel];
-		GameObject k = Instantiate(model, originalPosition, model.transform.rotation) as GameObject;
+		GameObject k = Instantiate(model, originalPosition, model.transform.rotation);
 		k.transform.SetParent(Holder.transform, true);
 		k.transform.localScale = new Vector3(knifeSize, knifeSize, knifeSize);
 		knifeScript = k.GetComponent<KHKnifeScript>();

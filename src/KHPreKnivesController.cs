@@ -93,12 +93,11 @@ void CalculatePreKnivesPositions(int n)
         // 180 minus the angle turns the blade toward the centre; at 0 degrees the knife sits on
         // top, rotated 180.
         m_preKnivesAngles.Add(Quaternion.Euler(0, 0, 180 - float.Parse(m_preKnivesRawAngles[j])));
-        float gameboardRadius = radius;
 
         // Sin for x and Cos for y measure the angle clockwise from the top: 90 degrees gives (4.8,
         // 0).
-        float x = Mathf.Sin(angleRad) * gameboardRadius;
-        float y = Mathf.Cos(angleRad) * gameboardRadius;
+        float x = Mathf.Sin(angleRad) * radius;
+        float y = Mathf.Cos(angleRad) * radius;
         float z = 0;
 
         m_preKnivesPos.Add(new Vector3(x, y, z));

@@ -57,11 +57,9 @@ public int GetKnifeModelIndex(bool isAtAwake = false)
         previousKnifeModel.RemoveAt(0);
     }
 
-    int knifeIndex;    
     // The pool is never empty: 14 models minus at most three excluded.
     int r = Random.Range(0, knifeModel.Count);
     previousKnifeModel.Add(knifeModel[r]);
-    knifeIndex = knifeModel[r];
-    return knifeIndex;
+    return knifeModel[r];
 }
 }

@@ -47,15 +47,15 @@ public void OnClickOnBack()
 {
     if(lockContinue) return;
     lockContinue = true;
-    float TimeAdsRewardAds = 30f;
+    float interstitialTimeLimit = 30f;
 
     if (isUsingRewardAds)
     {
         isUsingRewardAds = false;
-        TimeAdsRewardAds = currTimeVideoAds + 15;
+        interstitialTimeLimit = currTimeVideoAds + 15;
     }
     // An interstitial shows after three refusals without one, or once AdsTime passes 30 seconds.
-    if ( CountGame >= 3 || gameOperator.AdsTime > TimeAdsRewardAds)
+    if ( CountGame >= 3 || gameOperator.AdsTime > interstitialTimeLimit)
     {
         gameOperator.AdsTime = 0;
         CountGame = 0;

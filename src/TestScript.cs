@@ -73,9 +73,7 @@ public void GoNextLevel()
     }
     
 
-    // The level is copied so the coroutine uses the number for this click.
-    int currentLvl = level;
-    StartCoroutine(loadLevelCr(currentLvl));
+    StartCoroutine(loadLevelCr(level));
     level++;
 }
 
