@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using DG.Tweening;
+using KH_Utils;
 using UnityEngine;
 
 public class KHBoardController : MonoBehaviour
@@ -63,8 +64,8 @@ public class KHBoardController : MonoBehaviour
         isReady = false;
 
         offsetSpeed = 0.75f;    //0.75
-        shakeAngle = 8f;        //8
-        knifeDepth = 0.7f;      //0.7
+        shakeAngle = KHGameConsts.CONFIG_VALUES_DONUT_SHAKE_ANGLE;        //8
+        knifeDepth = KHGameConsts.CONFIG_VALUES_KNIFE_DEPTH_IN_DONUT;      //0.7
         evenmoreShakeAngle = 45;//45
 
         //speed
@@ -74,7 +75,7 @@ public class KHBoardController : MonoBehaviour
 
         // Indices 0 to 27 map to Songs/Accessories/{i}.bin and .mp3, so lvl passed to
         // LoadContentLocal must be in that range.
-        numLocalContent = 28;
+        numLocalContent = KHGameConsts.NUMBER_LOCAL_CONTENTS;
 
         string binPathFormat = "Songs/Accessories/{0}.bin";
         string mp3PathFormat = "Songs/Accessories/{0}.mp3";
@@ -111,8 +112,8 @@ public class KHBoardController : MonoBehaviour
         // Speeds are not recomputed here. SetSpeed must run afterwards for a new offsetSpeed to
         // affect them.
         offsetSpeed = 0.75f;    //0.75
-        shakeAngle = 8f;        //8
-        knifeDepth = 0.7f;      //0.7
+        shakeAngle = KHGameConsts.CONFIG_VALUES_DONUT_SHAKE_ANGLE;        //8
+        knifeDepth = KHGameConsts.CONFIG_VALUES_KNIFE_DEPTH_IN_DONUT;      //0.7
         evenmoreShakeAngle = 45;//45
     }
     public void ResetSound()

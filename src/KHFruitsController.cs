@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using KH_Utils;
 
 /// <summary>
 /// Spawns fruits on a ring around the board and bounces them all when doJump is set; angles come in
@@ -35,8 +36,8 @@ public class KHFruitsController : MonoBehaviour
 		radius = 4.5f;
 		pi = Mathf.PI;
 
-		fruitsSize = 0.6f;
-		fruitsJumpDistance = 1.5f;
+		fruitsSize = KHGameConsts.CONFIG_VALUES_FRUITS_SIZE;
+		fruitsJumpDistance = KHGameConsts.CONFIG_VALUES_FRUITS_JUMP_DISTANCE;
 	}
 
 	// Use this for initialization
@@ -65,8 +66,8 @@ public class KHFruitsController : MonoBehaviour
 
 	public void ResetFruitsConfig()
 	{
-		fruitsSize = 0.6f;
-		fruitsJumpDistance = 1.5f;
+		fruitsSize = KHGameConsts.CONFIG_VALUES_FRUITS_SIZE;
+		fruitsJumpDistance = KHGameConsts.CONFIG_VALUES_FRUITS_JUMP_DISTANCE;
 	}
 
 	public void SetFruitsAngles(List<string> list)
@@ -112,7 +113,7 @@ public class KHFruitsController : MonoBehaviour
 		{
 			// Degrees to radians; sin for x and cos for y puts 0 degrees at the top and turns
 			// clockwise, e.g. 90 gives (4.5, 0, 0).
-			alpha = float.Parse(m_fruitsAnglesRaw[i]) * 0.01745329251f;
+			alpha = float.Parse(m_fruitsAnglesRaw[i]) * Mathf.Deg2Rad;
 			// The rotation is negated so the fruit faces outward along the same clockwise angle
 			// used for its position.
 			m_fruitsAngles.Add(Quaternion.Euler(0, 0, -float.Parse(m_fruitsAnglesRaw[i])));

@@ -28,11 +28,11 @@ public class KHGameOperator : SingletonMono<KHGameOperator>
 
 	private List<string> m_preKnivesAnglesRaw = new List<string>();
 	// converting angles which need to be split 
-	private List<string>[] m_preKnivesAngles = new List<string>[28];
+	private List<string>[] m_preKnivesAngles = new List<string>[KHGameConsts.NUMBER_LOCAL_CONTENTS];
 
 	private List<string> m_fruitsAnglesRaw = new List<string>();
 	// converting angles which need to be split
-	private List<string>[] m_fruitsAngles = new List<string>[28];
+	private List<string>[] m_fruitsAngles = new List<string>[KHGameConsts.NUMBER_LOCAL_CONTENTS];
 
 	private KHConfigDifficultyData khConfigDifficultyData;
 
@@ -216,7 +216,7 @@ public class KHGameOperator : SingletonMono<KHGameOperator>
 			}
 			
 			// Normal play loops through the 28 records, e.g. level 30 uses record 2.
-			realLevel = currentLevel % 28;
+			realLevel = currentLevel % KHGameConsts.NUMBER_LOCAL_CONTENTS;
 		}
 
 		boardController.StartLoading(false, realLevel);

@@ -163,7 +163,7 @@ public class KHKnifeController : MonoBehaviour
 				{
 					// Places the knife at the bottom of the board in board space: the board's z
 					// angle plus 180 degrees, converted to radians, at radius 4.8 set in Awake.
-					float a = (Dynamic.transform.eulerAngles.z + 180) * 0.01745329251f;
+					float a = (Dynamic.transform.eulerAngles.z + 180) * Mathf.Deg2Rad;
 					float x = Mathf.Sin(a) * radius;
 					float y = Mathf.Cos(a) * radius;
 					float z = 0;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using KH_Utils;
 
 /// <summary>
 /// Picks knife models without repeating the last three picks.
@@ -14,12 +15,12 @@ List<int> previousBoardModel = new List<int>();
 void Awake()
 {
     // Indexes 0 to 13 must match the knife model list used with this index.
-    for(int i = 0; i < 14; i++)
+    for(int i = 0; i < KHGameConsts.NUMBER_KNIVES_MODELS; i++)
     {
         knifeModel.Add(i);
     }
 
-    for(int i = 0; i < 15; i++)
+    for(int i = 0; i < KHGameConsts.NUMBER_DONUTS_MODELS; i++)
     {
         boardModel.Add(i);
     }
@@ -51,7 +52,7 @@ public int GetKnifeModelIndex(bool isAtAwake = false)
 
     // With three remembered, the oldest goes back into the pool before the new pick, keeping at
     // most three out.
-    if(previousKnifeModel.Count == 3)
+    if(previousKnifeModel.Count == KHGameConsts.RNG_MAX_RANGE_BEFORE_DUPLICATE)
     {
         knifeModel.Add(previousKnifeModel[0]);
         previousKnifeModel.RemoveAt(0);

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Evvezo.CrossPromotion;
 using Evvezo.Utils;
+using KH_Utils;
 using UnityEngine;
 
 /// <summary>
@@ -47,15 +48,15 @@ public void OnClickOnBack()
 {
     if(lockContinue) return;
     lockContinue = true;
-    float interstitialTimeLimit = 30f;
+    float interstitialTimeLimit = KHGameConsts.DELAY_TIME_BETWEEN_INTERTITIAL_ADS;
 
     if (isUsingRewardAds)
     {
         isUsingRewardAds = false;
-        interstitialTimeLimit = currTimeVideoAds + 15;
+        interstitialTimeLimit = currTimeVideoAds + KHGameConsts.ADD_DELAY_TIME_AFTER_VIDEO_REWARD;
     }
     // An interstitial shows after three refusals without one, or once AdsTime passes 30 seconds.
-    if ( CountGame >= 3 || gameOperator.AdsTime > interstitialTimeLimit)
+    if ( CountGame >= KHGameConsts.DELAY_GAME_BETWEEN_INTERTITIAL_ADS || gameOperator.AdsTime > interstitialTimeLimit)
     {
         gameOperator.AdsTime = 0;
         CountGame = 0;

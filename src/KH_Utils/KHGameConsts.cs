@@ -45,8 +45,8 @@ namespace KH_Utils
 		public const string ANALYTIC_LEVEL_END = "Level_End";
 
 		/// <summary>
-		/// Count of level records; KHGameOperator sizes its angle arrays as 28 and wraps normal
-		/// levels modulo 28, so these must stay equal to the config record count.
+		/// Count of level records; KHGameOperator sizes its angle arrays by it and wraps normal
+		/// levels modulo it, so it must stay equal to the config record count.
 		/// </summary>
 		public const int NUMBER_LOCAL_CONTENTS = 28;
 		/// <summary>
