@@ -170,8 +170,7 @@ public class AmaDemoGamePlay : SingletonMono<AmaDemoGamePlay>
         
         //create ball effect
         for(int i=0; i< listnote.Count; i++){
-            NoteData pad = listnote[i];
-            ballEffectManager.CreateEffect(pad);
+            ballEffectManager.CreateEffect(listnote[i]);
         }
     }
     public void OnProcessInputControl()
@@ -193,7 +192,7 @@ public class AmaDemoGamePlay : SingletonMono<AmaDemoGamePlay>
         }
     }
     RaycastHit2D[]  hits = new RaycastHit2D[1];
-    RaycastHit2D    hitTemp = new RaycastHit2D();
+    RaycastHit2D    emptyHit = new RaycastHit2D();
     /// <summary>
     /// Check & Process logic for touch
     /// </summary>
@@ -204,12 +203,12 @@ public class AmaDemoGamePlay : SingletonMono<AmaDemoGamePlay>
         int lineIndex = -1; // default not detect.
         // The buffer is reset each call so a hit from an earlier touch is not read again when the
         // raycast finds nothing.
-        hits[0] = hitTemp; // just a instance for "= null" operation
+        hits[0] = emptyHit; // just a instance for "= null" operation
 
         Vector2 pos = gameplayCamera.ScreenToWorldPoint(touch.position);
         // A zero-length ray at the touch point acts as a point test; only colliders on the
         // "GamePlay" layer count.
-        int ret = Physics2D.RaycastNonAlloc(pos, Vector2.zero, hits, 100, 1 << LayerMask.NameToLayer("GamePlay"));
+        Physics2D.RaycastNonAlloc(pos, Vector2.zero, hits, 100, 1 << LayerMask.NameToLayer("GamePlay"));
             
         if (hits[0] && hits[0].transform != null)
         {

@@ -7,7 +7,7 @@ using UnityEngine;
 public interface AudioBaseProxy
 {
     void Initial(GameObject main);
-    void InitMainGamePlayAudio(string path, bool isLocal, int dpm, int firstBeatms);
+    void InitMainGamePlayAudio(string path, bool isLocal, int bpm, int firstBeatms);
     void PlayMainGamePlayAudio();
     void PauseMainGamePlayAudio(bool isPause);
     void StopMainGamePlayAudio();

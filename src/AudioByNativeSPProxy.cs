@@ -49,15 +49,15 @@ public class AudioByNativeSPProxy : AudioBaseProxy
         Singleton<Evvezo.NativeAudioBySP.AmaNativeAudio>.Instance.SetPlayOrPause(!isPause);
     }
 
-    public void InitSoundEffect(string path, int index, bool isLocal, int dpm, int firstBeatms)
+    public void InitSoundEffect(string path, int index, bool isLocal, int bpm, int firstBeatms)
     {
-        Singleton<Evvezo.NativeAudioBySP.AmaNativeAudio>.Instance.LoadPadAudioFile(path, isLocal, index, dpm, firstBeatms);
+        Singleton<Evvezo.NativeAudioBySP.AmaNativeAudio>.Instance.LoadPadAudioFile(path, isLocal, index, bpm, firstBeatms);
 
     }
 
-    public void InitMainGamePlayAudio(string path, bool isLocal, int dpm, int firstBeatms)
+    public void InitMainGamePlayAudio(string path, bool isLocal, int bpm, int firstBeatms)
     {
-        Singleton<Evvezo.NativeAudioBySP.AmaNativeAudio>.Instance.LoadMainBGMusicPlayer(path, isLocal, dpm, firstBeatms);
+        Singleton<Evvezo.NativeAudioBySP.AmaNativeAudio>.Instance.LoadMainBGMusicPlayer(path, isLocal, bpm, firstBeatms);
     }
 
     public float GetCurrentMaingameAudioTime()

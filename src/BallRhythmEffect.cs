@@ -61,10 +61,10 @@ public class BallRhythmEffect : MonoBehaviour
         if(idLine < 0){
             idLine = 0;
         }
-        int idline = idLine%3;
+        int lane = idLine%3;
 
-        cachePosBegin = ballManager.GetPosBegin(idline);
-        cachePosEnd = ballManager.GetPosEnd(idline);
+        cachePosBegin = ballManager.GetPosBegin(lane);
+        cachePosEnd = ballManager.GetPosEnd(lane);
 
         transform.position = cachePosBegin;
 

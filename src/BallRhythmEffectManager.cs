@@ -119,13 +119,11 @@ public class BallRhythmEffectManager : MonoBehaviour
     }
 
     BallRhythmEffect PopFromPool(string name = "effect"){
-        GameObject prefabRhythmObject = prefabBallEffect;
         // An empty pool grows by one new instance; with no prefab and an empty queue, Dequeue
         // throws.
-        if(poolBallEffect.Count < 1 && prefabRhythmObject != null)
+        if(poolBallEffect.Count < 1 && prefabBallEffect != null)
         {
-            BallRhythmEffect rhythmObject = CreateBallRhythmEffect(name);       
-            return rhythmObject;
+            return CreateBallRhythmEffect(name);
         }
         
         BallRhythmEffect objNote = poolBallEffect.Dequeue();
@@ -135,8 +133,7 @@ public class BallRhythmEffectManager : MonoBehaviour
         return objNote;
     }
     BallRhythmEffect CreateBallRhythmEffect(string name = "effect"){
-        GameObject prefabRhythmObject = prefabBallEffect;
-        if(prefabRhythmObject != null)
+        if(prefabBallEffect != null)
         {
             GameObject obj = Instantiate(prefabBallEffect);
 

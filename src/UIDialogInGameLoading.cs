@@ -78,8 +78,7 @@ public class UIDialogInGameLoading : UIDialog
 		lblSongName.text = songItem.songName;
 		if (!songItem.isLocalSong)
 		{
-			bool isNeedDownload = CheckNeedDownload();
-			if (isNeedDownload)
+			if (CheckNeedDownload())
 			{
 				ProcessDownloadServerAudioSong();
 			}
@@ -108,13 +107,13 @@ public class UIDialogInGameLoading : UIDialog
 		Development.Log("CheckNeedDownload");
 		// The cached version is only written after the chart is saved, so a lost chart save forces
 		// a full download again.
-		int cachedId = PlayerPrefs.GetInt("Pref_Cache_Song_Index" + songItem.id, -1);
+		int cachedVersion = PlayerPrefs.GetInt("Pref_Cache_Song_Index" + songItem.id, -1);
 		if (songItem.isLocalSong)
 		{
 			//All data file Local don't need to download
 			return false;
 		}
-		if (cachedId != songItem.songVersion)
+		if (cachedVersion != songItem.songVersion)
 		{
 			return true;
 		}

@@ -36,7 +36,7 @@ namespace Evvezo.NativeAudioBySP
 
 		//set change pitch, when play music speed != 1, true = apply pitch , false = just to change speed
 		[DllImport (IMPORT)]
-		public static extern void UnityPlayerActivity_onSetChangePitch(bool _onNoChange);
+		public static extern void UnityPlayerActivity_onSetChangePitch(bool changePitch);
 
 		//play Pitch for Bg from 0-1 = decrease, 1 = normal, > 1 = increase
 		[DllImport (IMPORT)]
@@ -133,7 +133,7 @@ namespace Evvezo.NativeAudioBySP
             {
                 return;
             }
-			bool _onNoChange = false;
+			bool changePitch = false;
 			// Fallbacks used below API 17 or when the device properties are unavailable.
 			int sampleRate = 44100;
 			int buffersize = 512;
@@ -143,26 +143,26 @@ namespace Evvezo.NativeAudioBySP
 			if(_SDKVersion >=17)
 			{
 
-				AndroidJavaClass playerClass1 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject playerActivity1 = playerClass1.GetStatic<AndroidJavaObject>("currentActivity");
-				AndroidJavaObject audioManager1 = playerActivity1.Call<AndroidJavaObject>("getSystemService", "audio");
+				AndroidJavaClass playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject playerActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaObject audioManager = playerActivity.Call<AndroidJavaObject>("getSystemService", "audio");
 
 				// Uses the device's native output rate and buffer size to keep latency low.
-				string aPITch = audioManager1.Call<string> ("getProperty", "android.media.property.OUTPUT_SAMPLE_RATE");
-				string aBuffer = audioManager1.Call<string> ("getProperty", "android.media.property.OUTPUT_FRAMES_PER_BUFFER");
-				ShowLog("Init() Audio Sample rate: " + aPITch);
-				ShowLog("Init() Audio Buffer size: " + aBuffer);
+				string sampleRateText = audioManager.Call<string> ("getProperty", "android.media.property.OUTPUT_SAMPLE_RATE");
+				string bufferSizeText = audioManager.Call<string> ("getProperty", "android.media.property.OUTPUT_FRAMES_PER_BUFFER");
+				ShowLog("Init() Audio Sample rate: " + sampleRateText);
+				ShowLog("Init() Audio Buffer size: " + bufferSizeText);
 
-				if (aPITch != null && aBuffer != null)
+				if (sampleRateText != null && bufferSizeText != null)
 				{
 					// If parsing fails, TryParse writes 0 rather than keeping the fallback.
-					int.TryParse(aPITch, out sampleRate);
-					int.TryParse(aBuffer, out buffersize);
+					int.TryParse(sampleRateText, out sampleRate);
+					int.TryParse(bufferSizeText, out buffersize);
 				}
 			}
 
 			UnityPlayerActivity_MagicBeatAudioControl(sampleRate, buffersize);
-			UnityPlayerActivity_onSetChangePitch(_onNoChange);
+			UnityPlayerActivity_onSetChangePitch(changePitch);
             hasInited = true;
 		}
 
@@ -181,8 +181,7 @@ namespace Evvezo.NativeAudioBySP
 
 		public int GetSDKLevel()
 		{
-			int _SDKVersion = Singleton<MobileNativeService>.Instance.GetAndroidSDKVersion ();
-			return _SDKVersion;
+			return Singleton<MobileNativeService>.Instance.GetAndroidSDKVersion ();
 		}
 
 		public void SetActiveLog(bool isLog)
@@ -195,7 +194,7 @@ namespace Evvezo.NativeAudioBySP
 			return isLoad;
 		}
 
-        public bool LoadMainBGMusicPlayer(string filePath, bool isLocal, int dpm, int firstBeatms)
+        public bool LoadMainBGMusicPlayer(string filePath, bool isLocal, int bpm, int firstBeatms)
 		{
             // Relative downloaded paths are resolved under persistentDataPath; absolute existing
             // paths pass through unchanged.
@@ -209,7 +208,7 @@ namespace Evvezo.NativeAudioBySP
 			// A zero-length result is treated as a failure even when result is true.
 			if (fileInfo.result && fileInfo.fileLength > 0)
 			{
-				UnityPlayerActivity_onSettingMusicPlayer(fileInfo.fileName, fileInfo.fileOffset, fileInfo.fileLength, dpm, firstBeatms);
+				UnityPlayerActivity_onSettingMusicPlayer(fileInfo.fileName, fileInfo.fileOffset, fileInfo.fileLength, bpm, firstBeatms);
                 isLoad = true;
 				ShowLog("LoadMusicPlayer() File Exists to get Native Audio,"+ JsonUtility.ToJson(fileInfo));
                 return true;
@@ -224,7 +223,7 @@ namespace Evvezo.NativeAudioBySP
 		//
 
 		//true = sucess load sp file for background pad music
-		public bool LoadPadAudioFile(string filePath, bool isLocal, int index, int dpm, int firstBeatms)
+		public bool LoadPadAudioFile(string filePath, bool isLocal, int index, int bpm, int firstBeatms)
 		{
             if (!isLocal)
             {
@@ -238,7 +237,7 @@ namespace Evvezo.NativeAudioBySP
             FileDataInfo fileInfo = GetFileInfo(filePath, isLocal);
 			if (fileInfo.result && fileInfo.fileLength > 0)
 			{
-				UnityPlayerActivity_onLoadPadAudio(fileInfo.fileName, fileInfo.fileOffset, fileInfo.fileLength, index, dpm, firstBeatms);
+				UnityPlayerActivity_onLoadPadAudio(fileInfo.fileName, fileInfo.fileOffset, fileInfo.fileLength, index, bpm, firstBeatms);
                 isLoad = true;
                 ShowLog("LoadMusicPlayer() Load Pad Native Audio:"+ index+","+JsonUtility.ToJson(fileInfo));
 
@@ -276,8 +275,7 @@ namespace Evvezo.NativeAudioBySP
                 return 1;
 			}
 			// Native length is in ms: 183500 becomes 183.5 s.
-			float cl = UnityPlayerActivity_onClipLength () / 1000.0f;
-			return cl;
+			return UnityPlayerActivity_onClipLength () / 1000.0f;
 		}
 
 		public float GetCurrentVolume()
@@ -287,8 +285,7 @@ namespace Evvezo.NativeAudioBySP
                 ShowLog("GetCurrentVolume() Not load audio file by Native", LogType.Warning);
                 return 1;
 			}
-			float volume = UnityPlayerActivity_onGetCurrentVolume ();
-			return volume;
+			return UnityPlayerActivity_onGetCurrentVolume ();
 		}
 
 		public float GetCurrentTimeInClip()
@@ -299,8 +296,7 @@ namespace Evvezo.NativeAudioBySP
                 return 0;
 			}
 			// ms to seconds: 2500 becomes 2.5.
-			float time = UnityPlayerActivity_onCurrentTimeInClip () / 1000.0f;
-			return time;
+			return UnityPlayerActivity_onCurrentTimeInClip () / 1000.0f;
 		}
 
 		public bool IsPlay()
@@ -315,17 +311,16 @@ namespace Evvezo.NativeAudioBySP
 		}
 
 		/// <summary>
-		/// Despite the name, the argument is passed as the native play flag: true plays, false
-		/// pauses.
+		/// The argument is passed as the native play flag: true plays, false pauses.
 		/// </summary>
-		public void SetPlayOrPause(bool isPause)
+		public void SetPlayOrPause(bool play)
 		{
 			if (!isLoad)
             {
                 ShowLog("SetPlayOrPause Not load audio file by Native", LogType.Warning);
                 return;
             }
-            UnityPlayerActivity_onPlayPause(isPause);
+            UnityPlayerActivity_onPlayPause(play);
         }
 
 		//prepare for sp file when load first time

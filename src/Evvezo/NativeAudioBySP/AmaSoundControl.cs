@@ -137,8 +137,7 @@ namespace Evvezo.NativeAudioBySP
 
 		float GetTimeInPlayNow()
 		{
-			float timeInNow = Singleton<AmaNativeAudio>.Instance.GetCurrentTimeInClip();
-			return timeInNow;
+			return Singleton<AmaNativeAudio>.Instance.GetCurrentTimeInClip();
 		}
 
 		public float GetCurrentClipLength()

@@ -246,16 +246,14 @@ namespace Evvezo.NativeAudioBySP
             string pathTemp = Singleton<MobileNativeService>.Instance.GetTempolaryCachePath() + "/temp.wav";
             string pathDes = Singleton<MobileNativeService>.Instance.GetFullExternalPath("Music") + "/temp.wav";
 
-            bool res = System.IO.File.Exists(pathTemp);
-            if (res)
+            if (System.IO.File.Exists(pathTemp))
             {
                 Debug.LogError("AAA StopRecord Temp exists:" + pathTemp);
                 var fileInfo = new System.IO.FileInfo(pathTemp);
                 Debug.LogError("AAA StopRecord Temp Info Length:" + fileInfo.Length);
             }
 
-            bool res2 = System.IO.File.Exists(pathDes);
-            if (res2)
+            if (System.IO.File.Exists(pathDes))
             {
                 Debug.LogError("AAA StopRecord pathFile exists:" + pathDes);
                 var fileInfo = new System.IO.FileInfo(pathDes);
@@ -265,8 +263,7 @@ namespace Evvezo.NativeAudioBySP
             // Overwrites the last recording's temp.wav in Music; throws when no temp file was written.
             System.IO.File.Copy(pathTemp, pathDes, true);
             Debug.LogError("AAA StopRecord Copy finish");
-            bool result2 = System.IO.File.Exists(pathDes);
-            if (result2)
+            if (System.IO.File.Exists(pathDes))
             {
                 Debug.LogError("AAA StopRecord pathFile exists2:" + pathDes);
                 var fileInfo = new System.IO.FileInfo(pathDes);
