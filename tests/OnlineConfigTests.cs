@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The knife program's online start-up (job 2) against a copy of stubs/server: the download chain, the encoded
+/// The knife program's online start-up against a copy of stubs/server: the download chain, the encoded
 /// cache, the retry screen and Retry, the cache of an older app version.
 /// </summary>
 public class OnlineConfigTests

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The samples program's sample screens (jobs 10, 11, 12, 18, 21) opened with its scene builders and driven with
+/// The samples program's sample screens opened with its scene builders and driven with
 /// the player's commands; what the scripts log is read back. Plus the native audio rules they rest on.
 /// </summary>
 public class SampleScreenTests : IDisposable

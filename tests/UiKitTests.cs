@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The UI controls and utilities (jobs 19, 20) through the samples program's UiKit scene and the player's
+/// The UI controls and utilities through the samples program's UiKit scene and the player's
 /// commands: overlay and dialogs, search, tabs, fades, inputs, layout, and the utilities' rules.
 /// </summary>
 public class UiKitTests
